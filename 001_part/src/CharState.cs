@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for character states; _char is the character this state acts on.
+/// </summary>
+[System.Serializable]
+public class CharState : State {
+	protected Character _char;
+	
+	public virtual void Main(){
+	}
+}
