@@ -7,6 +7,7 @@ using UnityEngine;
 public class BuffDebuff {
 	
 	protected Character ownerChar;
+	public const int TYPE_SPEED_UP = (int)BuffType.SPEED_UP, TYPE_POWER_UP = (int)BuffType.POWER_UP, TYPE_ARMOR_UP = (int)BuffType.ARMOR_UP, TYPE_ICE = (int)BuffType.ICE_DEBUFF, TYPE_FIRE = (int)BuffType.FIRE_DEBUFF, TYPE_BERSERK = (int)BuffType.BERSERK;
 	
 	public BuffDebuff()
 	{

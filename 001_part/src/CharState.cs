@@ -6,6 +6,7 @@ using UnityEngine;
 [System.Serializable]
 public class CharState : State {
 	protected Character _char;
+	public CharState(StateMachine stateMachine, int ID) : base(stateMachine, ID) {}
 	
 	public virtual void Main(){
 	}

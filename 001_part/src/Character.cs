@@ -42,6 +42,9 @@ public class Character : UnityEngine.MonoBehaviour {
     protected UnityScript.Lang.Array buffToRemoveArray = new UnityScript.Lang.Array();
     protected UnityEngine.Texture texture;
     public Action<Character, float> CB_OnAttackSucceed;
+    public const int STATE_IDLE = (int)CharState.Idle, STATE_MOVE = (int)CharState.Moving, STATE_DAMAGE = (int)CharState.Damage, STATE_FREEZE = (int)CharState.Freeze;
+    public const int STATE_DEAD = (int)CharState.Death, DEAD = (int)CharState.Death, State_Die = (int)CharState.Death, State_AttackStand = (int)CharState.Attacking;
+    public const int State_SpawnInit = (int)CharState.PreSpawn, State_SpawnLeap = (int)CharState.Spawn, State_Dodge = 9;
 
     public Character() {
         CB_OnAttackSucceed = CBEmpty_OnAttackSucceed;
@@ -598,6 +601,36 @@ public class Character : UnityEngine.MonoBehaviour {
 
     public virtual void EnableAI ( bool bEnable ) {
     }
+    public virtual float GetWeaponCoolTimeBySlot ( int slotNum ) { return 0; }
+    public virtual int GetWeaponSlot ( int slotNum ) { return -1; }
+    public virtual int GetCurWeaponIndex () { return -1; }
+    public virtual Weapon GetWeaponClassObjBySlot ( int slotNum ) { return null; }
+    public virtual Weapon GetWeaponClassObj ( int typeID ) { return null; }
+    public virtual void SetWeaponSlot ( int slotNum , int weaponIndex ) { }
+    public virtual void ChangeCurWeapon ( int newWeaponIndex ) { }
+    public virtual int FindNextWeapon ( int baseIndex , int count , int minIndex , int maxIndex ) { return baseIndex; }
+    public virtual void InitWeapons () { }
+    public virtual void Attack ( int slotNum ) { }
+    public virtual void Activate ( bool bActive ) { }
+    public virtual void AddKey ( int count ) { }
+    public virtual int GetKeyCount () { return 0; }
+    public virtual void SetKeyCount ( int count ) { }
+    public virtual void Rebirth ( bool invincible ) { }
+    public virtual void OnStageStart () { }
+    public virtual void OnFinishStage () { }
+    public virtual int GetProductLevelOfType ( int typeID ) { return 0; }
+    public virtual void TakeWeapon ( UnityEngine.GameObject prefabToTake , int typeID ) { }
+    public virtual void TakeShield ( UnityEngine.GameObject prefabToTake ) { }
+    public virtual void TakeArmorSuit ( UnityEngine.GameObject prefabToTake ) { }
+    public virtual void OnArrowHit ( Projectile projectile ) { }
+    public virtual BatEffect GetBatEffect () { return null; }
+    public virtual void SetBatEffect ( BatEffect batEff ) { }
+    public virtual AIStrategy GetCurAI () { return null; }
+    public virtual void ApplyStageBalancing () { }
+    public virtual void InitAI () { }
+    public virtual void ReCalcAIWeights () { }
+    public virtual void RandomSelectAIStrategy () { }
+    public virtual void UpdateAI () { }
 
     /// <summary>
     /// Removal is deferred: buffs queue themselves through AddBuffToRemove while updating, and the

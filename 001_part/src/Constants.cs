@@ -10,6 +10,10 @@ public class Constants : MonoBehaviour
 {
 	
 	public static Constants instance;
+	public const int STATE_GAMEPLAY = 0, STATE_STAGE_STARTING = 1, STATE_STAGE_CLEAR = 2, STATE_STAGE_DIED = 3, STATE_SHOP_STARTING = 4, STATE_SHOPPING = 5, STATE_SHOP_ENDING = 6, STATE_MAIN_MENU = 7, STATE_BANNER = 8;
+	public const int NA_SHOP = STATE_SHOPPING, NA_REBIRTH = STATE_STAGE_DIED, DIFFICULTY_HARD = 2, DIFFICULTY_HELL = 3, GM_STAGE_MODE = 0, GM_BLITZ_MODE = 1, CLS_WARRIOR = 0, CLS_VAMPIRE = 1;
+	public const int STATE_DIE = Character.STATE_DEAD, STATE_STEP1 = Character.State_SpawnInit, STATE_STEP2 = Character.State_SpawnLeap, AUDIO_BODY = 0, AUDIO_EXTRA1 = 2, arrayPadding = 10;
+	public const int PTYPE_BOW = 8, PTYPE_SHIELD = 9, PTYPE_ARMOR_SUIT = 10, PTYPE_HEAL = 11, PTYPE_PREMIUM_ITEM_1 = 12, PTYPE_PREMIUM_ITEM_2 = 13, PTYPE_PREMIUM_ITEM_3 = 14, SHOP_PRODUCT_ICON_NUM = 15;
 	public string version;
 	public bool isLiteVersion;
 	public bool isKoreaVersion = false;

@@ -132,6 +132,7 @@ public class EnemyChar : Character
 	// AI
 	public override void InitAI()
 	{
+		aiArray = GetComponents<AIStrategy>();
 		for (int i=0; i<aiArray.Length; i++) aiArray[i].SetTargetChar (this);
 		
 		ReCalcAIWeights();

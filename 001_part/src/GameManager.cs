@@ -63,6 +63,7 @@ public class GameManager : MonoBehaviour {
 	protected int	curState = 0;
 	protected float	stateBeginTime = 0;
 	protected int	curStage = 0;
+	public int	stageLevel { get { return curStage; } }
 	protected int	difficulty;
 
 	protected float	coinDrop = 0;
@@ -1087,8 +1088,8 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public virtual void OnInAppPurchaseDone(string msg) {
-		OVS_PurchaseCPoint ovs = (OVS_PurchaseCPoint)overlayDisplay.GetState(OverlayDisplay.OVS_PURCHASE);
-		if (null != ovs) ovs.PurchaseSucceed();
+		OVS_PurchaseCPoint_SKT ovs = overlayDisplay.GetState(OverlayDisplay.OVS_PURCHASE) as OVS_PurchaseCPoint_SKT;
+		if (null != ovs) ovs.OnInAppPurchaseDone(msg);
 	}
 	
 	public static void ShowAlertDialog(string title, string msg) {

@@ -178,6 +178,7 @@ public class InputManager : MonoBehaviour
     }
     
     public virtual void HandleDownInput(Vector2 pos, Vector2 orgPos) {
+        gameObj.SendMessage("OnInputDown", new Vector2(pos.x, 320 - pos.y));
         // Raycasts reach shop icons only while shopping with the inventory closed.
         if(!showInventory && Shop.instance.isCurrentShopping())
         {
@@ -224,12 +225,14 @@ public class InputManager : MonoBehaviour
     public virtual void OnMenuButtonDown() {GameManager.instance.BackToMainMenu();}
     
     public virtual void HandleUpInput(Vector2 pos) {
+        gameObj.SendMessage("OnInputUp", new Vector2(pos.x, 320 - pos.y));
     }
     
     public virtual bool HandlePressingInput(Vector2 pos)
     {
         bool handled = false;
         PlayerChar playerChar = PlayerChar.instance;
+        gameObj.SendMessage("OnInputMoved", new Vector2(pos.x, 320 - pos.y));
         
         if(!showInventory) 
         {

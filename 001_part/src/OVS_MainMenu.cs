@@ -42,6 +42,10 @@ public class OVS_MainMenu : OverlayState
 		else if( SaveData.bestDifficulty == 1 ) bestRecordText += "Normal";
 		else bestRecordText += "Hard";
 		
+		bool saveExist = false;
+		for( int i = 0 ; i < 6 ; i++ ) saveExist |= SaveData.IsSaveExist( i );
+		GameManager.instance.inputManager.SendMessage( "MsgSaveExist", saveExist );
+		
 		// Loaded in Start instead of the constructor, so On_GUI must not draw before Start has
 		// run.
 		freeCPTexture = (Texture)Resources.Load("Texture/Button_GetFreeCP01");
@@ -72,6 +76,7 @@ public class OVS_MainMenu : OverlayState
 		Graphics.DrawTexture( titleRect, _overlayDisplay.titleTexture, titleSrcRect, 0,0,0,0 );
 
 		GUI.Label( versionRect, Constants.instance.version, _overlayDisplay.GetLabelGUIStyle(3) );
+		GUI.Label( bestRecordRect, bestRecordText, _overlayDisplay.GetLabelGUIStyle(1) );
 
 		
 		// 무료 CP 받기

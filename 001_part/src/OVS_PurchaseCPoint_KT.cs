@@ -80,9 +80,19 @@ public class OVS_PurchaseCPoint_KT : OVS_PurchaseCPoint_KR
 			len = 10;
 			clientTransID = "YOUR_KT_APP_ID";
 		}
+		NetworkGO.instance.BuyItemRequest(false, NetworkGO.Vendor.KT, len, itemSeq, 0, 0, clientTransID, PurchaseResult);
 	}
 	public virtual void PurchaseResult()
 	{
+		if(NetworkGO.instance.retMessage == null)
+		{
+			PurchaseSucceed();
+		}
+		else
+		{
+			PurchaseFail();
+			strMsg = NetworkGO.instance.retMessage;
+		}
 	}
 	public override void OnAlertDialogOK()
 	{

@@ -71,9 +71,19 @@ public class OVS_PurchaseCPoint_LGT : OVS_PurchaseCPoint_KR
 			len = 10;
 			clientTransID = "YOUR_LGT_APP_ID";
 		}
+		NetworkGO.instance.BuyItemRequest(false, NetworkGO.Vendor.LGU, len, itemSeq, 0, 0, clientTransID, PurchaseResult);
 	}
 	public virtual void PurchaseResult()
 	{
+		if(NetworkGO.instance.retMessage == null)
+		{
+			PurchaseSucceed();
+		}
+		else
+		{
+			PurchaseFail();
+			strMsg = NetworkGO.instance.retMessage;
+		}
 	}
 	public override void OnAlertDialogOK()
 	{

@@ -75,11 +75,22 @@ public class OVS_PurchaseCPoint_SKT : OVS_PurchaseCPoint_KR
 			len = 10;
 			clientTransID = "YOUR_TSTORE_APP_ID";
 		}
+		NetworkGO.instance.BuyItemRequest(false, NetworkGO.Vendor.SKT, len, itemSeq, 0, 0, clientTransID, PurchaseRequestResult);
 	}
 	public virtual void PurchaseRequestResult()
 	{
 		if(purchasingIndex < 0)
 		{
+			return;
+		}
+		if(NetworkGO.instance.retMessage == null)
+		{
+			RequestTStoreBuy();
+		}
+		else
+		{
+			PurchaseFail();
+			strMsg = NetworkGO.instance.retMessage;
 		}
 	}
 	public virtual void RequestTStoreBuy()
@@ -108,6 +119,7 @@ public class OVS_PurchaseCPoint_SKT : OVS_PurchaseCPoint_KR
 			int subret = _jo.Call<int>("getSubResultCode");
 			if(ret == 0)
 			{
+				NetworkGO.instance.TStoreSucceeded();
 				if(lastPurchasedIndex >= 0 && lastPurchasedIndex < giveCPs.Length)
 				{
 					GameManager.ShowAlertDialog("구매 성공하였습니다.", System.String.Empty + giveCPs[lastPurchasedIndex] + " CP가 지급되었습니다.");
@@ -137,6 +149,7 @@ public class OVS_PurchaseCPoint_SKT : OVS_PurchaseCPoint_KR
 			}
 			_jo = null;
 			byte isSucceed = (byte)((ret == 0) ? 1 : 0);
+			NetworkGO.instance.BuyItemResult(false, NetworkGO.Vendor.SKT, Constants.instance.isLiteVersion ? 14 : 10, isSucceed, ret, subret, null);
 		}
 	}
 	public override void OnAlertDialogOK()

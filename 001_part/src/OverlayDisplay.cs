@@ -3,6 +3,7 @@ using System;
 [Serializable]
 public class OverlayDisplay : UnityEngine.MonoBehaviour
 {
+	public const int OVS_REBIRTH = 4, OVS_PURCHASE = 8;
 	public UnityEngine.GUISkin guiSkin;
 
 	public UnityEngine.Texture titleTexture;

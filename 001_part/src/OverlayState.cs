@@ -22,6 +22,7 @@ public class OverlayState
 	    fullScreenRect = new Rect( 0, 0, Screen.width, Screen.height );
 	}
 	
+	public virtual void Init(){}
 	public virtual void Start(){}
 	
 	public virtual void Update(){}

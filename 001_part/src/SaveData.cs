@@ -14,6 +14,7 @@ public class SaveData : MonoBehaviour {
 	public static int bestStage = 0;
 	public static int bestKills = 0;
 	public static int bestDifficulty = 0;
+	public const int PREMIUM_GOLDPOUCH = 3, PREMIUM_RPOWDER = 4, PREMIUM_CRITICAL = 5, PREMIUM_BUFF_DROP = 6, PREMIUM_BUFF_UP = 7;
 	
     /// <summary>
     /// Builds the multi-line summary text for a slot menu. Any ClassID other than 0 shows as

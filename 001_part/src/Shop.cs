@@ -172,6 +172,9 @@ public class Shop : MonoBehaviour
 		return null;
 	}
 
+	public virtual GameObject GetWeaponPrefabOfTypeLevel ( int productType, int productLevel ){ return GetShopItemPrefabOf( productType, productLevel ); }
+	public virtual GameObject GetShieldPrefabOf ( int productLevel ){ return GetShopItemPrefabOf( Constants.PTYPE_SHIELD, productLevel ); }
+	public virtual GameObject GetArmorSuitPrefabOf ( int productLevel ){ return GetShopItemPrefabOf( Constants.PTYPE_ARMOR_SUIT, productLevel ); }
 	//////////////////////////////////////////////
 
 	[Serializable]

@@ -51,6 +51,7 @@ public class ToolTip : GameEventHandler {
         textBox.callback_onYesNo   = OnTextBoxYesNoButtonSelected;
     }
 
+    public virtual void StartTextBox(int number) {}
     public virtual void StartImage(string filename)
     {
         Object obj = Resources.Load(filename);
@@ -112,6 +113,9 @@ public class ToolTip : GameEventHandler {
         contentsArray.Add(content);
     }
 
+    public virtual void AddContent(int number) {}
+    public virtual void AddContent(int number, Vector2 arrowPos) {}
+    public virtual void AddContent(int number, bool showYesNo) {}
     public virtual void ExecuteContent(ToolTipContent content)
     {
         // When a content has both an image and text, the image wins and the text is ignored.

@@ -44,39 +44,39 @@ protected float			lastAttackTime	= -10;
 public Weapon() {
 }	// Constructor
 
-public override float GetLastAttackTime() {
+public virtual float GetLastAttackTime() {
 	return lastAttackTime;
 }
 
-public override void SetLastAttackTime(float atkTime) {
+public virtual void SetLastAttackTime(float atkTime) {
 	lastAttackTime = atkTime;
 }
 
-public override float GetCoolTimeRate() {
+public virtual float GetCoolTimeRate() {
 	// Result is 1 or more once the cooldown is over; a zero attackCoolTime divides by zero.
 	return (Time.time - lastAttackTime) / attackCoolTime;
 }
 
-public override float GetCoolTime() {
+public virtual float GetCoolTime() {
 	return attackCoolTime;
 }
 
-public override void SetOwnerChar(Character char0) {
+public virtual void SetOwnerChar(Character char0) {
 	ownerChar = char0;
 }
 
 // it must call first of once in startup.
-public override void SetPrefabOfSelf(GameObject prefab) {
+public virtual void SetPrefabOfSelf(GameObject prefab) {
 	originalLocalPos		= prefab.transform.localPosition;
 	originalLocalRot		= prefab.transform.localRotation;
 	originalLocalScale		= prefab.transform.localScale;
 }
 
-public override bool IsAttackAvailable() {
+public virtual bool IsAttackAvailable() {
 	return Time.time - lastAttackTime < attackCoolTime ? false : true;
 }
 
-public override float GetAttackDamage() {
+public virtual float GetAttackDamage() {
 	// ownerChar must be set by SetOwnerChar before damage is asked for.
 	float	damage		= attackDamage * ownerChar.powerUp;
 	float	resultDamage;
@@ -92,16 +92,16 @@ public override float GetAttackDamage() {
 	return resultDamage;
 }
 
-public override bool IsLastAttackCritical() {
+public virtual bool IsLastAttackCritical() {
 	return lastAttackIsCritical;
 }
 
-public override void Awake () {
+public virtual void Awake () {
 	transformObj			= transform;
 	animObj					= animation;
 }
 
-public override void StartAttack(Character baseChar) {
+public virtual void StartAttack(Character baseChar) {
 	isAttacked				= false;
 	lastAttackTime			= Time.time;
 
@@ -112,7 +112,7 @@ public override void StartAttack(Character baseChar) {
 	}
 }
 
-public override void AttackUpdate(Character baseChar) {
+public virtual void AttackUpdate(Character baseChar) {
 	float	stateTime		= baseChar.GetStateBeginTime();
 
 	baseChar.DecelMoving();
@@ -153,22 +153,22 @@ public override void AttackUpdate(Character baseChar) {
 	} // if
 }
 
-public override void DoAttack(Character attacker) {
+public virtual void DoAttack(Character attacker) {
 	// empty implement.
 	// is called by AttackUpdate.
 }
 
 // when detach from target.
-public override void DetachFromChar() {
+public virtual void DetachFromChar() {
 	transformObj.parent = null;
 	gameObject.SetActiveRecursively(false);
 }
 
-public override void Hide() {
+public virtual void Hide() {
 	gameObject.SetActiveRecursively(false);
 }
 
-public override void AttachToChar(Character target, string parentPath) {
+public virtual void AttachToChar(Character target, string parentPath) {
 	// When the path is not found the weapon stays where it is and is not shown.
 	Transform	parentObj		= target.GetTransform().Find(parentPath);
 	if ( parentObj != null ) {
@@ -186,7 +186,7 @@ public override void AttachToChar(Character target, string parentPath) {
 	}
 }
 
-public override void Main() {
+public virtual void Main() {
 }
 
 }	// Weapon

@@ -145,9 +145,9 @@ public class RankingDSocket : GameSocket
 		RankingProtocol.WriteInt(dataWriter, RankingProtocol.GAME_ID);
 		// The device id is sent as a fixed 56-byte field.
 		RankingProtocol.WriteString(dataWriter, UnityEngine.SystemInfo.deviceUniqueIdentifier, 56);
-		SendPacket(RankingProtocol.Command.FRS_CS_GET_SERVER_INFO, dataMemory.ToArray());
-
 		_mode = Mode.REQUEST_SERVER_INFO;
+
+		SendPacket(RankingProtocol.Command.FRS_CS_GET_SERVER_INFO, dataMemory.ToArray());
 	}
 
 	public void Recv_FRS_CS_GET_SERVER_INFO(byte[] data)

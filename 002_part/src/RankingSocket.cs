@@ -239,9 +239,9 @@ public class RankingSocket: GameSocket
 		RankingProtocol.WriteInt(bw, 0);
 
 
-		SendPacket(RankingProtocol.Command.FRS_CS_RANK_FACEBOOK, stream.ToArray());
-
 		_mode = Mode.REQ_RANK_FACEBOOK;
+
+		SendPacket(RankingProtocol.Command.FRS_CS_RANK_FACEBOOK, stream.ToArray());
 		Debug.Log(string.Format("Send_FRS_CS_RANK_FACEBOOK fbID={0}, score={1}",
 		                        RankingData._instance.fbMeID,
 		                        Temp));
@@ -254,9 +254,9 @@ public class RankingSocket: GameSocket
 		
 		RankingProtocol.WriteLong(bw, RankingData._instance.fbMeID);
 		
-		SendPacket(RankingProtocol.Command.FRS_CS_FRIEND_LIST, stream.ToArray());
-		
 		_mode = Mode.REQ_FRIEND_LIST;
+		
+		SendPacket(RankingProtocol.Command.FRS_CS_FRIEND_LIST, stream.ToArray());
 		Debug.Log(string.Format("Send_FRS_CS_FRIEND_LIST fbID={0}",
 		                        RankingData._instance.fbMeID));
 	}

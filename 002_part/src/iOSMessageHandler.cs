@@ -49,11 +49,11 @@ public class iOSMessageHandler : MonoBehaviour {
 
 		switch (Facebook_IOS.graphRequestType)
 		{
-		case Facebook_IOS.GraphRequestType.MyInfo:
+		case Facebook_IOS.GraphRequestType.Me:
 			fbRequestDidLoadMyInfo(data);
 			break;
 			
-		case Facebook_IOS.GraphRequestType.FriendsInfo:
+		case Facebook_IOS.GraphRequestType.Friends:
 			fbRequestDidLoadFriendsInfo(data);
 			break;
 		}

@@ -7,6 +7,7 @@ public class NetworkGO : MonoBehaviour
 {
     private const string TestIP = "203.0.113.18";
     private const string RealIP = "203.0.113.37";
+    public static string BillingHost = "127.0.0.1";
 
     private const int SKT_Port = 28024;
     private const int KT_Port = 28022;
@@ -83,11 +84,11 @@ public class NetworkGO : MonoBehaviour
 
         if (testServer)
         {
-            _sock.Connect(_appID, TestIP, port);	
+            _sock.Connect(_appID, BillingHost, port);	
         }
         else
         {
-            _sock.Connect(_appID, RealIP, port);	
+            _sock.Connect(_appID, BillingHost, port);	
         }
     }
 
