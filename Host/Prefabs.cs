@@ -170,7 +170,7 @@ namespace Host
 			e.maxHPIncrement = 2;
 			e.powerIncrement = 0.05f;
 			e.armorIncrement = 0.1f;
-			if (shield) e.shieldPrefab = ShieldOf("EnemyShield", 0, 1);
+			if (shield) e.shieldPrefab = ShieldOf("EnemyShield");
 			return go;
 		}
 
@@ -273,7 +273,7 @@ namespace Host
 			return go;
 		}
 
-		static GameObject ShieldOf(string name, int classID, int level)
+		static GameObject ShieldOf(string name)
 		{
 			GameObject go = Renderer(name, null);
 			Shield s = go.AddComponent<Shield>();
@@ -292,7 +292,7 @@ namespace Host
 			string name = ItemNames[c][type] + level;
 			float k = 1 + 0.5f * (level - 1);
 			GameObject go;
-			if (type == 9) go = ShieldOf(name, c, level);
+			if (type == 9) go = ShieldOf(name);
 			else if (type == 10)
 			{
 				go = Renderer(name, null);
@@ -304,7 +304,7 @@ namespace Host
 			ShopItem item = go.GetComponent<ShopItem>();
 			item.productType = type;
 			item.productLevel = level;
-			item.price = (type < 5 ? 300 : 400) * level;
+			item.price = (type < 5 ? 200 : type < 9 ? 250 : type == 9 ? 150 : 200) * level;
 			item.iconIndex = new Vector2(type, c * Levels + level - 1);
 			return go;
 		}

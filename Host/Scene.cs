@@ -35,6 +35,7 @@ namespace Host
 			if (s.FbFriends != null) FacebookAndroid.FriendIds = new List<string>(s.FbFriends.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
 			// Statics of the previous scene in this process; a fresh scene has no player yet.
 			PlayerChar.instance = null;
+			Facebook_IOS.OnDidNotLogIn();
 
 			Prefabs.Build();
 			List<GameObject> live = new List<GameObject>();
@@ -354,7 +355,7 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>Wires a panel's button to EZGUIEventHandler's method (done after the handler exists).</summary>
+		/// <summary>A panel button wired to a method of the handler.</summary>
 		static void Button(GameObject panel, string name, MonoBehaviour target, string method, List<GameObject> live)
 		{
 			UIButton b = Obj(name, panel, live).AddComponent<UIButton>();

@@ -37,7 +37,7 @@ namespace Host
 				case "down": Input.HostPointerDown(P(w, 1)); Engine.Step(); break;
 				case "up": Input.HostPointerUp(P(w, 1)); Engine.Step(); break;
 				case "move": Input.HostPointerMove(P(w, 1)); Engine.Step(); break;
-				case "hold": Input.HostPointerDown(P(w, 1)); Engine.Run(F(w[3])); Input.HostPointerUp(P(w, 1)); Engine.Step(); break;
+				case "hold": Input.HostPointerDown(P(w, 1)); Run(F(w[3])); Input.HostPointerUp(P(w, 1)); Engine.Step(); break;
 				case "drag":
 					Vector2 a = P(w, 1), b = P(w, 3);
 					Input.HostPointerDown(a); Engine.Step();
@@ -48,7 +48,7 @@ namespace Host
 					KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
 					Input.HostKeyDown(k); Engine.Step(); Input.HostKeyUp(k); Engine.Step();
 					break;
-				case "wait": Engine.Run(F(w[1])); break;
+				case "wait": Run(F(w[1])); break;
 				case "press":
 					if (!UIPanelManager.PressButton(w[1])) output.WriteLine("no button " + w[1]);
 					Engine.Step();
@@ -59,6 +59,16 @@ namespace Host
 				default: output.WriteLine("unknown command: " + line.Trim()); break;
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// Runs frames for the given game seconds, letting a millisecond of real time pass each frame so
+		/// that answers from the loopback servers (sockets, real time) come in while the game runs.
+		/// </summary>
+		static void Run(float seconds)
+		{
+			int frames = (int)Math.Round(seconds / Engine.FrameTime);
+			for (int i = 0; i < frames; i++) { Engine.Step(); System.Threading.Thread.Sleep(1); }
 		}
 
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -105,6 +115,8 @@ namespace Host
 			if (pc != null)
 				sb.AppendFormat(CultureInfo.InvariantCulture, "player: class={0} hp={1:0.#}/{2:0.#} x={3:0.00} dir={4} state={5} keys={6} weapon={7}\n",
 					pc.classID, pc.GetHP(), pc.maxHP, pc.GetTransform().position.x, pc.IsLeftDir() ? "L" : "R", pc.GetCurState(), pc.GetKeyCount(), pc.GetCurWeaponIndex());
+			Vector3 cam = Camera.main.transform.position;
+			sb.AppendFormat(CultureInfo.InvariantCulture, "camera: x={0:0.00} y={1:0.00}\n", cam.x, cam.y);
 			int[] gems = gm.GetGemCount();
 			sb.AppendFormat("cp: {0} gems: {1} gemscore: {2} lastblitz: {3} combo: {4}\n", SaveData.GetCPoint(),
 				gems == null ? "-" : string.Join(",", gems), gems == null ? 0 : gm.GetGemScore(), SaveData.GetBlitzLastScore(), gm.GetComboHitCount());
@@ -114,7 +126,7 @@ namespace Host
 			sb.Append("\nitems:");
 			foreach (GameObject go in Engine.AllObjects)
 				if (go.active && go.GetComponent<Item>() != null) sb.Append(" " + go.name.Replace("(Clone)", ""));
-			sb.AppendFormat("\nmusic: {0}\n", Scene.MusicPlaying());
+			sb.AppendFormat("\nmusic: {0} options: bgm={1} sound={2} blood={3} lifecount={4}\n", Scene.MusicPlaying(), Option.bgmON, Option.soundON, Option.bloodON, Option.lifeCountON);
 			return sb.ToString();
 		}
 

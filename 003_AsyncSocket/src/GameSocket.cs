@@ -167,6 +167,7 @@ public abstract class GameSocket
 			if (ar.AsyncState is TcpClient) {
 				count = (ar.AsyncState as TcpClient).GetStream().EndRead(ar);
 			}
+			if (count == 0) { addEvent(new AsyncEvent(_disconnectedDelegate, new object[] { null })); return; }
 			
 			_receivedLen += count;
 			asyncParse();
