@@ -35,8 +35,8 @@ public class OVS_BannerMode : OverlayState
 			|| Input.GetMouseButtonUp(0) )
 		{
 			UnLoadBanners();
-			GameManager.instance.BackToMainMenu();
 			_overlayDisplay.SetNoneState();
+			GameManager.instance.BackToMainMenu();
 		}
 	}
 	
