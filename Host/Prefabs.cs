@@ -14,7 +14,7 @@ namespace Host
 		/// <summary>The shop's products per class (0 warrior, 1 vampire): weapons 0-8, shield 9, armor 10.</summary>
 		public static List<GameObject>[] ShopItems;
 
-		static readonly string[] CharClips = { "Idle", "Move", "Attack", "Damage", "Death", "Spawn", "PreSpawn", "Cast", "JumpStart", "JumpLoop", "JumpEnd" };
+		static readonly string[] CharClips = { "Idle", "Move", "Attack", "Damage", "Death", "Spawn", "PreSpawn", "Cast", "JumpLoop", "JumpEnd" };
 
 		/// <summary>Builds every prefab of the scene and registers the ones loaded by path.</summary>
 		public static void Build()
@@ -169,7 +169,6 @@ namespace Host
 			e.jumpSpawnRate = jumpSpawnRate;
 			e.maxHPIncrement = 2;
 			e.powerIncrement = 0.05f;
-			e.armorIncrement = 0.1f;
 			if (shield) e.shieldPrefab = ShieldOf("EnemyShield");
 			return go;
 		}
@@ -197,7 +196,7 @@ namespace Host
 		{
 			AIJumpAttack a = AI<AIJumpAttack>(e, w);
 			a.jumpableDist = 3; a.jumpRiseDist = 1.5f; a.jumpDuration = 0.8f;
-			a.jumpAnimStart = "JumpStart"; a.jumpAnimLoop = "JumpLoop"; a.jumpAnimEnd = "JumpEnd";
+			a.jumpAnimLoop = "JumpLoop"; a.jumpAnimEnd = "JumpEnd";
 			a.damageMultiplier = 1.5f; a.attackBound = new Vector2(1, 1); a.blowPower = 8; a.damageStateTime = 0.5f;
 		}
 
@@ -429,8 +428,7 @@ namespace Host
 		static GameObject Background(string name)
 		{
 			GameObject go = New(name);
-			Renderer("Far", go);
-			Renderer("Near", go);
+			Renderer("Plane", go);
 			return go;
 		}
 

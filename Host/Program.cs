@@ -13,7 +13,7 @@ namespace Host
 			string line;
 			while ((line = Console.In.ReadLine()) != null)
 			{
-				if (!ScriptRunner.Execute(line, Console.Out) || UnityEngine.Engine.QuitRequested) break;
+				if (!ScriptRunner.Execute(line, Console.Out)) break;
 				Console.Out.Flush();
 			}
 		}

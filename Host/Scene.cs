@@ -10,7 +10,6 @@ namespace Host
 {
 	public static class Scene
 	{
-		public static Settings Current;
 		public static MyUIManager UIManager;
 		static AudioSource _bgm;
 
@@ -24,7 +23,6 @@ namespace Host
 		public static void Load(Settings s)
 		{
 			Engine.Reset();
-			Current = s;
 			Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), s.Platform, true);
 			Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), s.Language, true);
 			if (!string.IsNullOrEmpty(s.Prefs)) PlayerPrefs.FilePath = s.Prefs;
@@ -46,7 +44,6 @@ namespace Host
 			GameObject camObj = Obj("Main Camera", null, live);
 			camObj.tag = "MainCamera";
 			Camera cam = camObj.AddComponent<Camera>();
-			cam.orthographic = true;
 			cam.orthographicSize = 2.5f;
 			camObj.transform.position = new Vector3(0, 2f, -10f);
 			camObj.AddComponent<GameCamera>();
@@ -188,7 +185,6 @@ namespace Host
 			constants.bloodEffectPrefab = Prefabs.Effect("BloodEffect", 0.5f);
 			constants.bloodEffectPrefab1 = Prefabs.Effect("BloodEffect1", 0.8f);
 			constants.bloodEffectGreenPrefab = Prefabs.Effect("BloodEffectGreen", 0.5f);
-			constants.bloodEffectGreenPrefab1 = Prefabs.Effect("BloodEffectGreen1", 0.8f);
 			constants.attackNotAvailSound = Prefabs.Clip("Sound/AttackNotAvailable");
 			constants.vampirismBloodPrefab = Prefabs.VampirismBlood();
 			constants.sceneChangeEffectPrefab = Prefabs.Effect("SceneChangeEffect", 1f);
@@ -209,7 +205,6 @@ namespace Host
 			UIManager = ui;
 			ui._version = constants.version;
 			ui._isKoreaVersion = korea;
-			ui._marketType = (MyUIManager.Market)Enum.Parse(typeof(MyUIManager.Market), market.ToString());
 			ui._blitzTimeObj = blitzTime;
 			ui._blitzGemboardObj = gemBoard;
 			ui._spriteUI = spriteUI;
@@ -217,7 +212,6 @@ namespace Host
 			ui._buttonSound = Prefabs.Clip("Sound/Button");
 			ui._overlayDisplayObj = overlayObj;
 			ui._guiBackgroundObj = guiBackground;
-			ui._mainCamera = cam;
 
 			BGMManager bgm = scripts.AddComponent<BGMManager>();
 			bgm.audioObj = _bgm;
@@ -255,7 +249,6 @@ namespace Host
 			shop.textBoxGameObj = textBoxObj;
 			shop.healIconIndex = new Vector2(7, 3);
 			shop.healSellCount = 3;
-			shop.heartIconIndex = new Vector2(6, 3);
 			shop.heartPrice = new int[] { 500, 1000, 2000 };
 			shop.heartSellCount = 3;
 			shop.buySound = Prefabs.Clip("Sound/Buy");
@@ -296,7 +289,6 @@ namespace Host
 			gm.diedScenePrefab = Prefabs.DiedScene();
 			gm.timeTexts = new TextMesh[] { timeText };
 			gm.textBoxGameObj = textBoxObj;
-			gm.scoreTexts = new ScoreText[0];
 			gm.invenLimitTexts = new TextMesh[] { invenLimit };
 			gm.blitzObjects = blitz;
 			gm.blitzGemIcons = gemIcons;

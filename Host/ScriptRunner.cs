@@ -130,17 +130,13 @@ namespace Host
 			return sb.ToString();
 		}
 
-		static readonly string[] GameStates = { "STATE_GAMEPLAY", "STATE_STAGE_STARTING", "STATE_STAGE_CLEAR", "STATE_STAGE_DIED",
-			"STATE_SHOP_STARTING", "STATE_SHOPPING", "STATE_SHOP_ENDING", "STATE_MAIN_MENU", "STATE_BANNER" };
+		/// <summary>Constants.STATE_* names, by value.</summary>
+		static readonly string[] GameStates = { "GAMEPLAY", "STAGE_STARTING", "STAGE_CLEAR", "STAGE_DIED",
+			"SHOP_STARTING", "SHOPPING", "SHOP_ENDING", "MAIN_MENU", "BANNER" };
 
 		static string GameStateName(int state)
 		{
-			foreach (string n in GameStates)
-			{
-				System.Reflection.FieldInfo f = typeof(Constants).GetField(n);
-				if (f != null && Convert.ToInt32(f.GetValue(null)) == state) return n.Substring(6) + " (" + state + ")";
-			}
-			return state.ToString();
+			return state >= 0 && state < GameStates.Length ? GameStates[state] + " (" + state + ")" : state.ToString();
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Host
 		public string FbUser;
 		public string FbFriends;
 
-		/// <summary>Copies --name=value arguments into the GAME_NAME environment (for the stand-ins too).</summary>
+		/// <summary>Copies --name=value arguments into the GAME_NAME environment.</summary>
 		public static void ApplyArgs(string[] args)
 		{
 			foreach (string a in args)

@@ -19,8 +19,6 @@ public class CommonAction
 	/// </summary>
 	public static GameObject CreateGameObject(GameObject prefab, Vector3 pos, float scale)
 	{
-		if (prefab == null) return null;
-		
 		GameObject obj = (GameObject)Object.Instantiate(prefab, pos, prefab.transform.rotation);
 		obj.transform.localScale = prefab.transform.localScale * scale;
 		return obj;
@@ -32,8 +30,6 @@ public class CommonAction
 	/// </summary>
 	public static GameObject CreateGameObjectToCamera(GameObject prefab)
 	{
-		if (prefab == null) return null;
-		
 		GameObject obj = (GameObject)Object.Instantiate(prefab);
 		Transform prefabT = prefab.transform;
 		Transform objT = obj.transform;

@@ -11,12 +11,8 @@ public class GameObjAnimator1 : MonoBehaviour
 	
 	public virtual void SetCurAnimator(int index)
 	{
-		if (animators == null) return;
-		
 		for (int i=0; i<animators.Length; i++) {
 			GameObject obj = animators[i];
-			if (obj == null) continue;
-			
 			obj.SetActiveRecursively(i == index);
 			if (i == index && obj.animation != null) {
 				obj.animation.Rewind();

@@ -58,29 +58,27 @@ public class UIPanelManager : MonoBehaviour
 	/// </summary>
 	public static bool PressButton(string buttonName)
 	{
-		if (_instance == null || _instance._currentPanel == null)
+		UIButton b = ActiveButtons().Find(x => x.gameObject.name == buttonName);
+		if (b == null)
 			return false;
-		foreach (UIButton b in _instance._currentPanel.GetComponentsInChildren<UIButton>(true))
-		{
-			if (b.gameObject.name == buttonName && b.gameObject.active)
-			{
-				b.Press();
-				return true;
-			}
-		}
-		return false;
+		b.Press();
+		return true;
 	}
 
 	/// <summary>Names of the active buttons on the current panel (for the host's screen print).</summary>
 	public static List<string> CurrentButtons()
 	{
-		List<string> names = new List<string>();
-		if (_instance == null || _instance._currentPanel == null)
-			return names;
-		foreach (UIButton b in _instance._currentPanel.GetComponentsInChildren<UIButton>(true))
-			if (b.gameObject.active)
-				names.Add(b.gameObject.name);
-		return names;
+		return ActiveButtons().ConvertAll(b => b.gameObject.name);
+	}
+
+	static List<UIButton> ActiveButtons()
+	{
+		List<UIButton> buttons = new List<UIButton>();
+		if (_instance != null && _instance._currentPanel != null)
+			foreach (UIButton b in _instance._currentPanel.GetComponentsInChildren<UIButton>(true))
+				if (b.gameObject.active)
+					buttons.Add(b);
+		return buttons;
 	}
 }
 
@@ -114,22 +112,18 @@ public interface IUIListObject
 /// <summary>The component on a list item prefab that makes it an IUIListObject.</summary>
 public class UIListItemContainer : MonoBehaviour, IUIListObject
 {
-	GameObject IUIListObject.gameObject { get { return base.gameObject; } }
 }
 
-/// <summary>A vertical list: items are copies of a prefab, placed under the list one below another.</summary>
+/// <summary>A vertical list: items are copies of a prefab, placed under the list one local unit below another.</summary>
 public class UIScrollList : MonoBehaviour
 {
-	/// <summary>Distance between item positions, in the list's local units.</summary>
-	public float itemSpacing = 1f;
-
 	protected List<IUIListObject> _items = new List<IUIListObject>();
 
+	/// <summary>Empties the list, destroying the items (the project always asks for that).</summary>
 	public void ClearList(bool destroy)
 	{
-		if (destroy)
-			foreach (IUIListObject item in _items)
-				Destroy(item.gameObject);
+		foreach (IUIListObject item in _items)
+			Destroy(item.gameObject);
 		_items.Clear();
 	}
 
@@ -137,10 +131,8 @@ public class UIScrollList : MonoBehaviour
 	{
 		GameObject go = (GameObject)Instantiate(prefab);
 		UIListItemContainer item = go.GetComponent<UIListItemContainer>();
-		if (item == null)
-			item = go.AddComponent<UIListItemContainer>();
 		go.transform.parent = transform;
-		go.transform.localPosition = new Vector3(0f, -itemSpacing * _items.Count, 0f);
+		go.transform.localPosition = new Vector3(0f, -_items.Count, 0f);
 		_items.Add(item);
 		return item;
 	}

@@ -28,8 +28,6 @@ namespace UnityEngine
 
 		protected object Invoke(string methodName, object[] args)
 		{
-			if (args == null)
-				args = new object[0];
 			foreach (MethodInfo m in _target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
 			{
 				if (m.Name != methodName)
@@ -54,11 +52,8 @@ namespace UnityEngine
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		protected string _className;
-
 		public AndroidJavaClass(string className) : base(null)
 		{
-			_className = className;
 			if (className != "com.unity3d.player.UnityPlayer")
 				throw new Exception("java.lang.ClassNotFoundException: " + className);
 		}

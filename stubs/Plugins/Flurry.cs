@@ -8,17 +8,14 @@ public class FlurryAndroid
 {
 	/// <summary>Every session start/end and event, as one line each, in order.</summary>
 	public static List<string> Events = new List<string>();
-	public static bool SessionActive;
 
 	public static void onStartSession(string apiKey)
 	{
-		SessionActive = true;
 		Record("session start");
 	}
 
 	public static void onEndSession()
 	{
-		SessionActive = false;
 		Record("session end");
 	}
 

@@ -8,7 +8,7 @@ using UnityEngine;
 public class IABAndroid
 {
 	/// <summary>Object that holds IABEventHandler.</summary>
-	public static string ReceiverName = "Scripts";
+	const string ReceiverName = "Scripts";
 	/// <summary>Only a test sets this: purchases then answer paid.</summary>
 	public static bool AnswerPaidForTest;
 	/// <summary>The product of the last purchase asked for.</summary>

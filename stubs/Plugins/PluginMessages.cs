@@ -19,10 +19,7 @@ internal static class PluginMessages
 				Debug.Log("Plug-in message " + method + ": no object named " + objectName);
 				return;
 			}
-			if (arg == null)
-				go.SendMessage(method);
-			else
-				go.SendMessage(method, arg);
+			go.SendMessage(method, arg);
 		});
 	}
 
@@ -67,19 +64,15 @@ public static class PhonePlugins
 	{
 		FacebookAndroid.ResetForTest();
 		IABAndroid.AnswerPaidForTest = false;
-		IABAndroid.ReceiverName = "Scripts";
 		IABAndroid.LastProductId = null;
 		iOSStoreKit.AnswerPaidForTest = false;
 		iOSStoreKit.LastProductId = null;
 		iOSReviewPopup.AnswerOK = false;
-		iOSReviewPopup.ReceiverName = "Scripts";
 		iOSReviewPopup.ShownCount = 0;
 		iOSReviewPopup.LastMessage = null;
 		FlurryAndroid.Events.Clear();
-		FlurryAndroid.SessionActive = false;
 		TapjoyAndroid.OffersShown = 0;
 		UnityPlayerActivity.AnswerPaidForTest = false;
-		UnityPlayerActivity.NewsBannerShown = false;
 		UnityPlayerActivity.Alerts.Clear();
 		UnityPlayerActivity.Current.billSocketClose();
 	}

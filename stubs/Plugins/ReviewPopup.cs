@@ -7,7 +7,7 @@ using UnityEngine;
 public class iOSReviewPopup
 {
 	/// <summary>Object that receives the answer (the one holding iOSMessageHandler).</summary>
-	public static string ReceiverName = "Scripts";
+	const string ReceiverName = "Scripts";
 	/// <summary>True: the player presses the OK button; false: the cancel button.</summary>
 	public static bool AnswerOK;
 	/// <summary>How many times the prompt was shown, and the message it showed last.</summary>

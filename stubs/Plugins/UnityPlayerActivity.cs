@@ -14,33 +14,26 @@ public class UnityPlayerActivity
 {
 	public static readonly UnityPlayerActivity Current = new UnityPlayerActivity();
 
-	/// <summary>The device's phone number.</summary>
-	public static string PhoneNumber = "01012345678";
 	/// <summary>Only a test sets this: T store purchases then answer paid.</summary>
 	public static bool AnswerPaidForTest;
-	/// <summary>How long a bill socket read waits for the server, in milliseconds.</summary>
-	public static int ReadTimeoutMs = 10000;
 
-	/// <summary>Whether the news banner is up.</summary>
-	public static bool NewsBannerShown;
 	/// <summary>Every alert dialog shown, as "title: message".</summary>
 	public static List<string> Alerts = new List<string>();
 
-	// ---- news banner, phone ----
+	// ---- news banner (the device's own business: the game goes on), phone ----
 
 	public void showNewsBanner()
 	{
-		NewsBannerShown = true;
 	}
 
 	public void hideNewsBanner()
 	{
-		NewsBannerShown = false;
 	}
 
+	/// <summary>The device's phone number.</summary>
 	public string getPhoneNumber()
 	{
-		return PhoneNumber;
+		return "01012345678";
 	}
 
 	// ---- alert dialog ----
@@ -71,7 +64,7 @@ public class UnityPlayerActivity
 			if (ip == null || !IPAddress.IsLoopback(ip))
 				return false;
 			Socket s = new Socket(ip.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
-			s.ReceiveTimeout = ReadTimeoutMs;
+			s.ReceiveTimeout = 10000;
 			s.Connect(new IPEndPoint(ip, port));
 			_billSocket = s;
 			return true;

@@ -21,9 +21,8 @@ namespace Servers
 		public bool Base64;
 		public short Command;
 		public string Name;
-		public string Phone, Model, AppID;
-		public int GameID, ItemSeq, ItemNameSeq, BuySeq, ErrCode, SubErrCode, Ack;
-		public byte SaleCode, Result;
+		public int GameID, ItemSeq, BuySeq, ErrCode, Ack;
+		public byte Result;
 	}
 
 	public class BillingServer : LoopbackServer
@@ -34,7 +33,7 @@ namespace Servers
 
 		public const sbyte ACK_OK = 1, ACK_NO_DATA = -3, ACK_UNPAID = -5;
 		public const int HEADER_SIZE = 5;
-		public const int PHONE = 16, MODEL = 32, APP_ID = 32, IP = 16, PAY_CODE = 32;
+		public const int PHONE = 16, MODEL = 32, IP = 16, PAY_CODE = 32;
 
 		/// <summary>Tests only: approve purchases (default false: every purchase is refused).</summary>
 		public bool Paid;
@@ -51,18 +50,13 @@ namespace Servers
 
 		/// <summary>
 		/// Listens for the first hop on each given carrier port (e.g. 28022 KT, 28024 SKT, 28026 LGT)
-		/// and on ServicePort for the second connection; returns the first port.
+		/// and on ServicePort for the second connection.
 		/// </summary>
-		public int Start(params int[] ports)
+		public void Start(params int[] ports)
 		{
 			ServicePort = Listen(ServicePort);
-			int first = 0;
 			foreach (int port in ports)
-			{
-				int bound = Listen(port);
-				if (first == 0) first = bound;
-			}
-			return first;
+				Listen(port);
 		}
 
 		protected override void Serve(NetworkStream stream, int localPort)
@@ -94,7 +88,8 @@ namespace Servers
 		/// </summary>
 		private static byte[] ReadPacket(Stream stream, out bool base64)
 		{
-			byte[] start = ReadExactly(stream, 2);
+			byte[] start = new byte[2];
+			stream.ReadExactly(start, 0, 2);
 			base64 = IsBase64Char(start[0]) && IsBase64Char(start[1]);
 			if (!base64)
 			{
@@ -117,13 +112,6 @@ namespace Servers
 			return Convert.FromBase64String(Encoding.ASCII.GetString(all));
 		}
 
-		private static string ReadString(BinaryReader br, int width)
-		{
-			string s = Encoding.Latin1.GetString(br.ReadBytes(width));
-			int end = s.IndexOf('\0');
-			return end < 0 ? s : s.Substring(0, end);
-		}
-
 		private static BillingRequest Parse(byte[] packet)
 		{
 			BinaryReader br = new BinaryReader(new MemoryStream(packet));
@@ -136,7 +124,6 @@ namespace Servers
 			case CS_GET_SERVER_INFO:
 				r.Name = "CSGetServerInfo";
 				r.GameID = br.ReadInt32();
-				r.Phone = ReadString(br, PHONE);
 				break;
 			case CS_GET_EXCEPTION_MESSAGE:
 				r.Name = "CSGetExceptionMessage";
@@ -146,32 +133,21 @@ namespace Servers
 			case CS_CHECK_GIFT:
 				r.Name = "CSCheckGift";
 				r.GameID = br.ReadInt32();
-				r.Phone = ReadString(br, PHONE);
-				r.SaleCode = br.ReadByte();
 				break;
 			case CS_BUY_ITEM:
 			case CS_BUY_ITEM_TSTORE_REQUEST:
 				r.Name = r.Command == CS_BUY_ITEM ? "CSBuyItem" : "CSBuyItemTStoreRequest";
-				r.Phone = ReadString(br, PHONE);
-				r.Model = ReadString(br, MODEL);
+				br.ReadBytes(PHONE + MODEL);
 				r.GameID = br.ReadInt32();
 				r.ItemSeq = br.ReadInt32();
-				r.ItemNameSeq = br.ReadInt32();
-				r.SaleCode = br.ReadByte();
-				if (r.Command == CS_BUY_ITEM)
-					r.AppID = ReadString(br, APP_ID);
-				else
-					r.BuySeq = br.ReadInt32();
 				break;
 			case CS_BUY_ITEM_TSTORE_RESULT:
 				r.Name = "CSBuyItemTStoreResult";
-				r.Phone = ReadString(br, PHONE);
-				r.Model = ReadString(br, MODEL);
+				br.ReadBytes(PHONE + MODEL);
 				r.BuySeq = br.ReadInt32();
 				r.Result = br.ReadByte();
 				r.GameID = br.ReadInt32();
 				r.ErrCode = br.ReadInt32();
-				r.SubErrCode = br.ReadInt32();
 				break;
 			default:
 				r.Name = "command " + r.Command;

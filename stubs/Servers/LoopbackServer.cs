@@ -66,13 +66,6 @@ namespace Servers
 		/// <summary>Serves one connection until the peer closes it (a read then throws EndOfStreamException).</summary>
 		protected abstract void Serve(NetworkStream stream, int localPort);
 
-		protected static byte[] ReadExactly(Stream stream, int count)
-		{
-			byte[] data = new byte[count];
-			stream.ReadExactly(data, 0, count);
-			return data;
-		}
-
 		protected void WriteLog(string line)
 		{
 			lock (_lock) Log.WriteLine(line);

@@ -7,15 +7,14 @@ namespace Servers
 {
 	public class RankingDispatchServer : LoopbackServer
 	{
-		private readonly string _rankingHost;
+		private const string RankingHost = "127.0.0.1";
 		private readonly int _rankingPort;
 
 		public int Port { get; private set; }
 
-		public RankingDispatchServer(int rankingPort, string rankingHost = "127.0.0.1")
+		public RankingDispatchServer(int rankingPort)
 		{
 			_rankingPort = rankingPort;
-			_rankingHost = rankingHost;
 		}
 
 		/// <summary>Listens on 127.0.0.1:port (0 picks a free port); returns the port.</summary>
@@ -37,12 +36,12 @@ namespace Servers
 				BinaryReader br = new BinaryReader(new MemoryStream(payload));
 				int gameId = br.ReadInt32();
 				string deviceId = RankingWire.ReadString(br, 56);
-				WriteLog(string.Format("dispatch: GET_SERVER_INFO game={0} device={1} -> {2}:{3}", gameId, deviceId, _rankingHost, _rankingPort));
+				WriteLog(string.Format("dispatch: GET_SERVER_INFO game={0} device={1} -> {2}:{3}", gameId, deviceId, RankingHost, _rankingPort));
 
 				MemoryStream ms = new MemoryStream();
 				BinaryWriter bw = new BinaryWriter(ms);
 				bw.Write(RankingWire.ACK_OK);
-				RankingWire.WriteString(bw, _rankingHost, 16);
+				RankingWire.WriteString(bw, RankingHost, 16);
 				bw.Write(_rankingPort);
 				RankingWire.WritePacket(stream, (ushort)(command + 1), ms.ToArray());
 			}

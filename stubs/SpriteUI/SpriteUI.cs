@@ -114,14 +114,13 @@ public class _SpriteButton : _Sprite
 public class _SpriteUI : MonoBehaviour
 {
 	public _UIManager uiManager;
-	/// <summary>Size in pixels of the atlas the pixel regions refer to.</summary>
-	public int textureWidth = 2048;
-	public int textureHeight = 2048;
+	/// <summary>Size in pixels of the square atlas the pixel regions refer to.</summary>
+	const float AtlasSize = 2048f;
 
 	protected List<_Sprite> _sprites = new List<_Sprite>();
-	protected Dictionary<int, _SpriteButton> _pressedBy = new Dictionary<int, _SpriteButton>();
+	/// <summary>The button the touch went down on, while it is held there.</summary>
+	protected _SpriteButton _pressed;
 	protected int _nextOrder;
-	protected Vector3 _lastMouse;
 
 	public _Sprite AddButton(Vector2 pos, float width, float height, float depth, int leftPixelX, int topPixelY, int pixelWidth, int pixelHeight, _UIManager manager)
 	{
@@ -151,7 +150,7 @@ public class _SpriteUI : MonoBehaviour
 		spr.lowerLeftUV = PixelCoordToUVCoord(leftPixelX, topPixelY);
 		spr.uvDimensions = PixelSpaceToUVSpace(pixelWidth, pixelHeight);
 		_sprites.Add(spr);
-		PlaceTopLeft(spr, pos);
+		SetSpritePosition(spr, pos);
 	}
 
 	/// <summary>Takes a sprite (button or element) out of the UI.</summary>
@@ -159,10 +158,8 @@ public class _SpriteUI : MonoBehaviour
 	{
 		if (sprite == null || !_sprites.Remove(sprite))
 			return;
-		List<int> touches = new List<int>();
-		foreach (KeyValuePair<int, _SpriteButton> kv in _pressedBy)
-			if (kv.Value == sprite) touches.Add(kv.Key);
-		foreach (int t in touches) _pressedBy.Remove(t);
+		if (_pressed == sprite)
+			_pressed = null;
 		if (sprite.client != null)
 			Destroy(sprite.client);
 	}
@@ -181,31 +178,26 @@ public class _SpriteUI : MonoBehaviour
 	/// <summary>Atlas pixel (from the top-left of the atlas) to UV (from the bottom-left).</summary>
 	public Vector2 PixelCoordToUVCoord(int x, int y)
 	{
-		return new Vector2((float)x / textureWidth, 1f - (float)y / textureHeight);
+		return new Vector2(x / AtlasSize, 1f - y / AtlasSize);
 	}
 
 	public Vector2 PixelSpaceToUVSpace(int width, int height)
 	{
-		return new Vector2((float)width / textureWidth, (float)height / textureHeight);
+		return new Vector2(width / AtlasSize, height / AtlasSize);
 	}
 
 	/// <summary>Moves a sprite so its top-left corner is at pos in the layout.</summary>
-	public void SetSpritePosition(_Sprite sprite, Vector2 pos)
+	public void SetSpritePosition(_Sprite spr, Vector2 pos)
 	{
-		PlaceTopLeft(sprite, pos);
+		Transform tm = spr.client.transform;
+		tm.position = new Vector3(pos.x + spr.width * 0.5f - 240f, 160f - pos.y - spr.height * 0.5f, tm.position.z);
+		spr.Transform();
 	}
 
 	public void UpdatePositions()
 	{
 		foreach (_Sprite spr in _sprites)
 			spr.Transform();
-	}
-
-	protected void PlaceTopLeft(_Sprite spr, Vector2 pos)
-	{
-		Transform tm = spr.client.transform;
-		tm.position = new Vector3(pos.x + spr.width * 0.5f - 240f, 160f - pos.y - spr.height * 0.5f, tm.position.z);
-		spr.Transform();
 	}
 
 	// ---- touches ----
@@ -241,55 +233,45 @@ public class _SpriteUI : MonoBehaviour
 		return new Vector2(p.x - spr.placed.x, p.y - spr.placed.y);
 	}
 
-	protected void TouchBegan(int touch, Vector2 screenPos)
+	// The host's one pointer is touch 1 to the manager (which ignores 0 and below).
+
+	protected void TouchBegan(Vector2 screenPos)
 	{
 		Vector2 p = ToLayout(screenPos);
 		_SpriteButton btn = HitTest(p);
 		if (btn == null)
 			return;
 		btn.SetPressed(true);
-		_pressedBy[touch] = btn;
-		uiManager.OnTouchDown(btn, Local(btn, p), touch);
+		_pressed = btn;
+		uiManager.OnTouchDown(btn, Local(btn, p), 1);
 	}
 
-	protected void TouchMoved(int touch, Vector2 screenPos)
+	protected void TouchMoved(Vector2 screenPos)
 	{
 		Vector2 p = ToLayout(screenPos);
 		_SpriteButton btn = HitTest(p);
-		_SpriteButton pressed;
-		if (_pressedBy.TryGetValue(touch, out pressed) && pressed != btn)
+		if (_pressed != null && _pressed != btn)
 		{
-			_pressedBy.Remove(touch);
-			pressed.SetPressed(false);
-			uiManager.OnTouchExit(pressed, touch);
+			_SpriteButton left = _pressed;
+			_pressed = null;
+			left.SetPressed(false);
+			uiManager.OnTouchExit(left, 1);
 		}
 		if (btn != null)
-			uiManager.OnTouchMoved(btn, Local(btn, p), touch);
+			uiManager.OnTouchMoved(btn, Local(btn, p), 1);
 	}
 
-	protected void TouchEnded(int touch, Vector2 screenPos)
+	protected void TouchEnded(Vector2 screenPos)
 	{
 		Vector2 p = ToLayout(screenPos);
-		_SpriteButton pressed;
-		if (_pressedBy.TryGetValue(touch, out pressed))
+		if (_pressed != null)
 		{
-			_pressedBy.Remove(touch);
-			pressed.SetPressed(false);
+			_pressed.SetPressed(false);
+			_pressed = null;
 		}
 		_SpriteButton btn = HitTest(p);
 		// A release on no button still reaches the manager, as a null sprite.
-		uiManager.OnTouchUp(btn, btn != null ? Local(btn, p) : p, touch);
-	}
-
-	protected void TouchCanceled(int touch)
-	{
-		_SpriteButton pressed;
-		if (_pressedBy.TryGetValue(touch, out pressed))
-		{
-			_pressedBy.Remove(touch);
-			pressed.SetPressed(false);
-			uiManager.OnTouchExit(pressed, touch);
-		}
+		uiManager.OnTouchUp(btn, btn != null ? Local(btn, p) : p, 1);
 	}
 
 	public void Update()
@@ -297,33 +279,22 @@ public class _SpriteUI : MonoBehaviour
 		if (uiManager == null)
 			return;
 
-		// Touch numbers start at 1 (the manager ignores 0 and below); the mouse counts as touch 1.
-		if (Input.touchCount > 0)
+		// A pointer is both a touch and the mouse; a release with no touch down comes as the mouse button's.
+		if (Input.touchCount == 0)
 		{
-			foreach (Touch t in Input.touches)
-			{
-				int n = t.fingerId + 1;
-				switch (t.phase)
-				{
-					case TouchPhase.Began: TouchBegan(n, t.position); break;
-					case TouchPhase.Moved: TouchMoved(n, t.position); break;
-					case TouchPhase.Ended: TouchEnded(n, t.position); break;
-					case TouchPhase.Canceled: TouchCanceled(n); break;
-				}
-			}
-			_lastMouse = Input.mousePosition;
+			if (Input.GetMouseButtonUp(0))
+				TouchEnded(Input.mousePosition);
 			return;
 		}
-
-		Vector3 m = Input.mousePosition;
-		Vector2 mp = new Vector2(m.x, m.y);
-		if (Input.GetMouseButtonDown(0))
-			TouchBegan(1, mp);
-		else if (Input.GetMouseButton(0) && (m.x != _lastMouse.x || m.y != _lastMouse.y))
-			TouchMoved(1, mp);
-		if (Input.GetMouseButtonUp(0))
-			TouchEnded(1, mp);
-		_lastMouse = m;
+		foreach (Touch t in Input.touches)
+		{
+			switch (t.phase)
+			{
+				case TouchPhase.Began: TouchBegan(t.position); break;
+				case TouchPhase.Moved: TouchMoved(t.position); break;
+				case TouchPhase.Ended: TouchEnded(t.position); break;
+			}
+		}
 	}
 
 	// ---- drawing record ----
@@ -342,10 +313,10 @@ public class _SpriteUI : MonoBehaviour
 			Rect r = spr.placed;
 			Rect screenRect = new Rect((r.x - 240f) * f + Screen.width * 0.5f, r.y * f, r.width * f, r.height * f);
 			// The atlas region in pixels (top-left origin) names the art being drawn.
-			int px = Mathf.RoundToInt(spr.lowerLeftUV.x * textureWidth);
-			int py = Mathf.RoundToInt((1f - spr.lowerLeftUV.y) * textureHeight);
-			int pw = Mathf.RoundToInt(spr.uvDimensions.x * textureWidth);
-			int ph = Mathf.RoundToInt(spr.uvDimensions.y * textureHeight);
+			int px = Mathf.RoundToInt(spr.lowerLeftUV.x * AtlasSize);
+			int py = Mathf.RoundToInt((1f - spr.lowerLeftUV.y) * AtlasSize);
+			int pw = Mathf.RoundToInt(spr.uvDimensions.x * AtlasSize);
+			int ph = Mathf.RoundToInt(spr.uvDimensions.y * AtlasSize);
 			Engine.ReportSprite(screenRect, name, "atlas " + px + "," + py + " " + pw + "x" + ph);
 		}
 	}

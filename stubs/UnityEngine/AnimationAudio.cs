@@ -8,19 +8,13 @@ namespace UnityEngine
 	{
 		Default = 0,
 		Once = 1,
-		Clamp = 1,
 		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8,
 	}
 
 	/// <summary>A clip: the host registers its length (1 s unless set).</summary>
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
-		public WrapMode wrapMode = WrapMode.Default;
-
-		public AnimationClip() { }
 
 		public AnimationClip(string name, float length)
 		{
@@ -37,23 +31,15 @@ namespace UnityEngine
 		public float speed = 1f;
 		public float time;
 		public bool enabled;
-		public float weight;
 		public WrapMode wrapMode = WrapMode.Default;
 
-		public float length { get { return clip == null ? 1f : clip.length; } }
-
-		public float normalizedTime
-		{
-			get { return length > 0 ? time / length : 0; }
-			set { time = value * length; }
-		}
+		public float length { get { return clip.length; } }
 
 		internal WrapMode EffectiveWrap
 		{
 			get
 			{
 				WrapMode w = wrapMode != WrapMode.Default ? wrapMode : owner.wrapMode;
-				if (w == WrapMode.Default && clip != null) w = clip.wrapMode;
 				return w == WrapMode.Default ? WrapMode.Once : w;
 			}
 		}
@@ -68,7 +54,6 @@ namespace UnityEngine
 		readonly List<AnimationState> states = new List<AnimationState>();
 		readonly List<string> queue = new List<string>();
 		public WrapMode wrapMode = WrapMode.Default;
-		public bool playAutomatically = true;
 		public AnimationClip clip;
 
 		/// <summary>The state of a clip by name; an unknown name gets a clip of 1 s.</summary>
@@ -101,12 +86,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool IsPlaying(string name)
-		{
-			foreach (AnimationState s in states) if (s.name == name && s.enabled) return true;
-			return false;
-		}
-
 		public bool Play() { return clip != null && Play(clip.name); }
 
 		public bool Play(string animation)
@@ -115,7 +94,6 @@ namespace UnityEngine
 			foreach (AnimationState s in states)
 				if (s != state) { s.enabled = false; s.time = 0; }
 			if (!state.enabled) { state.enabled = true; state.time = 0; }
-			state.weight = 1;
 			return true;
 		}
 
@@ -144,13 +122,6 @@ namespace UnityEngine
 			queue.Clear();
 		}
 
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			s.enabled = false;
-			s.time = 0;
-		}
-
 		public System.Collections.IEnumerator GetEnumerator() { return new List<AnimationState>(states).GetEnumerator(); }
 
 		internal void Advance(float dt)
@@ -160,13 +131,11 @@ namespace UnityEngine
 			{
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;
-				WrapMode w = s.EffectiveWrap;
-				if ((w == WrapMode.Once) && s.time >= s.length)
+				if (s.EffectiveWrap == WrapMode.Once && s.time >= s.length)
 				{
 					s.enabled = false;
 					s.time = 0;
 				}
-				else if (w == WrapMode.ClampForever && s.time > s.length) s.time = s.length;
 			}
 			if (queue.Count > 0 && !isPlaying)
 			{
@@ -183,38 +152,25 @@ namespace UnityEngine
 				states.Add(new AnimationState
 				{
 					owner = this, name = s.name, clip = s.clip, speed = s.speed, time = s.time,
-					enabled = s.enabled, weight = s.weight, wrapMode = s.wrapMode,
+					enabled = s.enabled, wrapMode = s.wrapMode,
 				});
 			queue.AddRange(src.queue);
 		}
 	}
 
-	/// <summary>A sound clip: the host registers its length (a blank clip lasts 60 s).</summary>
+	/// <summary>A sound clip (blank: it lasts 60 s).</summary>
 	public class AudioClip : Object
 	{
 		public float length = 60f;
-
-		public AudioClip() { }
-
-		public AudioClip(string name, float length)
-		{
-			this.name = name;
-			this.length = length;
-		}
 	}
 
 	/// <summary>Plays nothing aloud; keeps which clip plays and for how long.</summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 		public float time;
 		bool playing;
-
-		/// <summary>The clip played last with PlayOneShot.</summary>
-		public AudioClip lastOneShot;
 
 		public bool isPlaying { get { return playing; } }
 
@@ -230,10 +186,6 @@ namespace UnityEngine
 			time = 0;
 		}
 
-		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-
-		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
-
 		internal void Advance(float dt)
 		{
 			if (!playing) return;
@@ -241,7 +193,7 @@ namespace UnityEngine
 			if (IsNull(clip)) { playing = false; return; }
 			if (time >= clip.length)
 			{
-				if (loop) time = clip.length > 0 ? time % clip.length : 0;
+				if (loop) time %= clip.length;
 				else Stop();
 			}
 		}

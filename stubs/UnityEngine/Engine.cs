@@ -11,11 +11,6 @@ namespace UnityEngine
 		public Rect Rect;
 		public string Text;
 		public string Texture;
-
-		public override string ToString()
-		{
-			return Kind + " " + Rect + (Text != null ? " \"" + Text + "\"" : "") + (Texture != null ? " [" + Texture + "]" : "");
-		}
 	}
 
 	/// <summary>The host's handle on the engine: runs frames and shows what was drawn.</summary>
@@ -26,9 +21,6 @@ namespace UnityEngine
 
 		/// <summary>What was drawn in the last frame.</summary>
 		public static List<DrawnItem> Drawn = new List<DrawnItem>();
-
-		/// <summary>Set by Application.Quit.</summary>
-		public static bool QuitRequested;
 
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
@@ -60,9 +52,7 @@ namespace UnityEngine
 			Input.Reset();
 			Resources.Clear();
 			PlayerPrefs.Reset();
-			Camera.main = null;
 			Physics.Reset();
-			QuitRequested = false;
 			Application.OpenedURLs.Clear();
 		}
 
@@ -81,7 +71,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Reports a sprite drawn this frame (for sprite stand-ins; call during the frame).</summary>
-		public static void ReportSprite(Rect rect, string texture, string text = null)
+		public static void ReportSprite(Rect rect, string texture, string text)
 		{
 			Drawn.Add(new DrawnItem { Kind = "Sprite", Rect = rect, Texture = texture, Text = text });
 		}
@@ -105,10 +95,8 @@ namespace UnityEngine
 			foreach (GameObject go in tree) if (go.m_active) Wake(go);
 		}
 
-		internal static void Activated(GameObject go) { Wake(go); }
-
 		/// <summary>Awake (once) and OnEnable for the scripts of an active object.</summary>
-		static void Wake(GameObject go)
+		internal static void Wake(GameObject go)
 		{
 			foreach (Component c in go.components.ToArray())
 			{
@@ -164,7 +152,7 @@ namespace UnityEngine
 		static void CallAll(string method)
 		{
 			foreach (MonoBehaviour mb in Scripts())
-				if (mb.m_started && Live(mb) && Messages.Has(mb, method)) Messages.Call(mb, method);
+				if (mb.m_started && Live(mb)) Messages.Call(mb, method);
 		}
 
 		/// <summary>One frame of FrameTime seconds.</summary>
@@ -210,13 +198,6 @@ namespace UnityEngine
 			RunDestroyQueue();
 			RecordTexts();
 			Input.EndFrame();
-		}
-
-		/// <summary>Runs frames for the given seconds of real time.</summary>
-		public static void Run(float seconds)
-		{
-			int frames = (int)Math.Round(seconds / FrameTime);
-			for (int i = 0; i < frames; i++) Step();
 		}
 
 		internal static void ScheduleDestroy(Object obj, float delay)
@@ -293,7 +274,7 @@ namespace UnityEngine
 						Drawn.Add(new DrawnItem
 						{
 							Kind = "Text",
-							Rect = new Rect(p.x * Screen.width + gt.pixelOffset.x, (1 - p.y) * Screen.height - gt.pixelOffset.y, 0, 0),
+							Rect = new Rect(p.x * Screen.width, (1 - p.y) * Screen.height, 0, 0),
 							Text = gt.text,
 						});
 					}
@@ -309,14 +290,13 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
+		internal const float fixedDeltaTime = 0.02f;
 
 		internal static void Reset()
 		{
 			time = deltaTime = realtimeSinceStartup = 0;
 			frameCount = 0;
 			timeScale = 1f;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 

@@ -6,11 +6,7 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
 		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5,
 	}
 
 	public class Texture : Object
@@ -31,8 +27,6 @@ namespace UnityEngine
 		}
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-
-		Texture2D() : this(32, 32) { }
 
 		void Resize(int width, int height)
 		{
@@ -59,8 +53,6 @@ namespace UnityEngine
 			pixels[y * w + x] = color;
 		}
 
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-
 		public void Apply() { }
 
 		/// <summary>Takes the size of a PNG image (its pixels stay blank); false for anything else.</summary>
@@ -73,11 +65,6 @@ namespace UnityEngine
 			Resize(width, height);
 			return true;
 		}
-
-		internal override void CloneExtra(Object source)
-		{
-			pixels = (Color[])((Texture2D)source).pixels.Clone();
-		}
 	}
 
 	public class Font : Object { }
@@ -88,17 +75,6 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset = Vector2.zero;
 		public Vector2 mainTextureScale = Vector2.one;
-
-		public Material() { }
-
-		public Material(Material source)
-		{
-			name = source.name;
-			color = source.color;
-			mainTexture = source.mainTexture;
-			mainTextureOffset = source.mainTextureOffset;
-			mainTextureScale = source.mainTextureScale;
-		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset)
 		{
@@ -130,14 +106,13 @@ namespace UnityEngine
 			{
 				if (!m_ownsMaterial && !IsNull(m_sharedMaterial))
 				{
-					Material own = new Material(m_sharedMaterial);
+					Material own = (Material)Instantiate(m_sharedMaterial);
 					own.name = m_sharedMaterial.name + " (Instance)";
 					m_sharedMaterial = own;
 					m_ownsMaterial = true;
 				}
 				return m_sharedMaterial;
 			}
-			set { m_sharedMaterial = value; m_ownsMaterial = true; }
 		}
 
 		internal override void CloneExtra(Object source) { m_ownsMaterial = false; }
@@ -148,73 +123,50 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text;
-		public Font font;
-		public float characterSize = 1f;
 	}
 
 	public class GUIText : Behaviour
 	{
 		public string text;
-		public Font font;
-		public Material material;
-		public Vector2 pixelOffset;
 	}
 
 	public class GUIContent
 	{
 		public string text;
-		public Texture image;
 
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
 	}
 
-	/// <summary>A text style; sizes come from a fixed character grid (font metrics are not known).</summary>
+	/// <summary>A word-wrapping text style; sizes come from a fixed grid of 8x16-pixel characters (font metrics are not known).</summary>
 	public class GUIStyle
 	{
-		public string name = "";
 		public Font font;
-		public int fontSize;
-		public bool wordWrap = true;
 
-		public GUIStyle() { }
-
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name;
-			font = other.font;
-			fontSize = other.fontSize;
-			wordWrap = other.wordWrap;
-		}
-
-		float LineHeight { get { return fontSize > 0 ? fontSize + 4 : 16f; } }
-		float CharWidth { get { return fontSize > 0 ? fontSize * 0.5f : 8f; } }
+		const float LineHeight = 16f, CharWidth = 8f;
 
 		public float CalcHeight(GUIContent content, float width)
 		{
-			string text = content == null || content.text == null ? "" : content.text;
+			string text = content.text ?? "";
 			int perLine = Math.Max(1, (int)(width / CharWidth));
 			int lines = 0;
 			foreach (string line in text.Split('\n'))
 			{
-				if (!wordWrap) { lines++; continue; }
-				int used = 0, count = 1;
+				int used = 0;
+				lines++;
 				foreach (string word in line.Split(' '))
 				{
 					int len = word.Length;
-					if (used > 0 && used + 1 + len > perLine) { count++; used = len; }
+					if (used > 0 && used + 1 + len > perLine) { lines++; used = len; }
 					else used += (used > 0 ? 1 : 0) + len;
-					while (used > perLine) { count++; used -= perLine; }
+					while (used > perLine) { lines++; used -= perLine; }
 				}
-				lines += count;
 			}
 			return lines * LineHeight;
 		}
 
 		public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth)
 		{
-			string text = content == null || content.text == null ? "" : content.text;
+			string text = content.text ?? "";
 			int longestLine = 0, longestWord = 0;
 			foreach (string line in text.Split('\n'))
 			{
@@ -229,30 +181,18 @@ namespace UnityEngine
 	public class GUISkin : Object
 	{
 		readonly Dictionary<string, GUIStyle> styles = new Dictionary<string, GUIStyle>(StringComparer.OrdinalIgnoreCase);
-		public Font font;
-		public GUIStyle label = new GUIStyle { name = "label" };
-		public GUIStyle[] customStyles = { new GUIStyle(), new GUIStyle(), new GUIStyle(), new GUIStyle() };
+		public GUIStyle[] customStyles;
 
 		/// <summary>The named style (label, textarea, textfield, ...); one instance per name.</summary>
 		public GUIStyle GetStyle(string styleName)
 		{
-			if (string.Equals(styleName, "label", StringComparison.OrdinalIgnoreCase)) return label;
 			GUIStyle style;
 			if (!styles.TryGetValue(styleName, out style))
 			{
-				style = new GUIStyle { name = styleName };
+				style = new GUIStyle();
 				styles[styleName] = style;
 			}
 			return style;
-		}
-
-		internal override void CloneExtra(Object source)
-		{
-			GUISkin src = (GUISkin)source;
-			label = new GUIStyle(src.label);
-			customStyles = new GUIStyle[src.customStyles.Length];
-			for (int i = 0; i < customStyles.Length; i++) customStyles[i] = new GUIStyle(src.customStyles[i]);
-			foreach (KeyValuePair<string, GUIStyle> kv in src.styles) styles[kv.Key] = new GUIStyle(kv.Value);
 		}
 	}
 
@@ -273,12 +213,6 @@ namespace UnityEngine
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
-
-		public static void Label(Rect position, GUIContent content, GUIStyle style)
-		{
-			Check();
-			Engine.Draw("Label", position, content == null ? null : content.text, content == null ? null : content.image);
-		}
 
 		public static void DrawTexture(Rect position, Texture image)
 		{
@@ -307,19 +241,13 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		static Camera s_main;
-
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
-		float m_aspect = -1;
 
-		/// <summary>The camera set by the host, else the first active one tagged MainCamera.</summary>
+		/// <summary>The first active camera tagged MainCamera.</summary>
 		public static Camera main
 		{
 			get
 			{
-				if (!IsNull(s_main)) return s_main;
 				foreach (GameObject go in Engine.Objects)
 					if (go.m_active && !go.m_destroyed && go.tag == "MainCamera")
 					{
@@ -328,15 +256,10 @@ namespace UnityEngine
 					}
 				return null;
 			}
-			set { s_main = value; }
 		}
 
-		/// <summary>Width over height; the screen's unless set.</summary>
-		public float aspect
-		{
-			get { return m_aspect > 0 ? m_aspect : (float)Screen.width / Screen.height; }
-			set { m_aspect = value; }
-		}
+		/// <summary>Width over height: the screen's.</summary>
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		/// <summary>A ray from a screen point (pixels, bottom-left origin) into the scene.</summary>
 		public Ray ScreenPointToRay(Vector3 position)
@@ -344,13 +267,8 @@ namespace UnityEngine
 			float nx = position.x / Screen.width * 2 - 1, ny = position.y / Screen.height * 2 - 1;
 			Transform t = transform;
 			Quaternion rot = t.rotation;
-			if (orthographic)
-			{
-				Vector3 origin = t.position + rot * new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, 0);
-				return new Ray(origin, rot * Vector3.forward);
-			}
-			float tan = (float)Math.Tan(fieldOfView * Math.PI / 360.0);
-			return new Ray(t.position, rot * new Vector3(nx * tan * aspect, ny * tan, 1));
+			Vector3 origin = t.position + rot * new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, 0);
+			return new Ray(origin, rot * Vector3.forward);
 		}
 
 		/// <summary>A world point to screen pixels (bottom-left origin); z is the distance in front of the camera.</summary>
@@ -358,29 +276,7 @@ namespace UnityEngine
 		{
 			Transform t = transform;
 			Vector3 local = Quaternion.Inverse(t.rotation) * (position - t.position);
-			float nx, ny;
-			if (orthographic)
-			{
-				nx = local.x / (orthographicSize * aspect);
-				ny = local.y / orthographicSize;
-			}
-			else
-			{
-				float tan = (float)Math.Tan(fieldOfView * Math.PI / 360.0);
-				nx = local.x / (local.z * tan * aspect);
-				ny = local.y / (local.z * tan);
-			}
-			return new Vector3((nx + 1) / 2 * Screen.width, (ny + 1) / 2 * Screen.height, local.z);
-		}
-
-		/// <summary>Screen pixels (bottom-left origin) plus a distance z in front of the camera to a world point.</summary>
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Ray ray = ScreenPointToRay(position);
-			if (orthographic) return ray.origin + ray.direction * position.z;
-			Vector3 forward = transform.rotation * Vector3.forward;
-			float along = Vector3.Dot(ray.direction, forward);
-			return ray.origin + ray.direction * (position.z / along);
+			return new Vector3((local.x / (orthographicSize * aspect) + 1) / 2 * Screen.width, (local.y / orthographicSize + 1) / 2 * Screen.height, local.z);
 		}
 	}
 }

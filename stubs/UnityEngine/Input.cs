@@ -15,34 +15,16 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52,
-		Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-		A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106,
-		K = 107, L = 108, M = 109, N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116,
-		U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-		UpArrow = 273,
-		DownArrow = 274,
+		Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52,
 		RightArrow = 275,
 		LeftArrow = 276,
-		Home = 278,
-		Menu = 319,
-		Mouse0 = 323,
 	}
 
 	/// <summary>
@@ -60,13 +42,11 @@ namespace UnityEngine
 		static readonly List<Touch> touchList = new List<Touch>();
 		static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get { return mouse; } }
 
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static int touchCount { get { return touchList.Count; } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
 
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
@@ -74,7 +54,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
 		// Host side
 
@@ -85,16 +64,14 @@ namespace UnityEngine
 			down = true;
 			pendingUp = false;
 			touchList.Clear();
-			touchList.Add(new Touch { fingerId = 0, position = pos, phase = TouchPhase.Began, tapCount = 1 });
+			touchList.Add(new Touch { position = pos, phase = TouchPhase.Began });
 		}
 
 		public static void HostPointerMove(Vector2 pos)
 		{
-			Vector2 old = mouse;
 			mouse = new Vector3(pos.x, pos.y, 0);
 			if (touchList.Count == 0) return;
 			Touch t = touchList[0];
-			t.deltaPosition = t.deltaPosition + (pos - old);
 			t.position = pos;
 			if (t.phase != TouchPhase.Began) t.phase = TouchPhase.Moved;
 			touchList[0] = t;
@@ -119,7 +96,6 @@ namespace UnityEngine
 			up = true;
 			if (touchList.Count == 0) return;
 			Touch t = touchList[0];
-			t.deltaPosition = pos - t.position;
 			t.position = pos;
 			t.phase = TouchPhase.Ended;
 			touchList[0] = t;
@@ -132,7 +108,7 @@ namespace UnityEngine
 
 		public static void HostKeyUp(KeyCode key)
 		{
-			if (keysHeld.Remove(key)) keysUp.Add(key);
+			keysHeld.Remove(key);
 		}
 
 		/// <summary>Ends the one-frame flags (called by the engine after each frame).</summary>
@@ -141,17 +117,15 @@ namespace UnityEngine
 			down = false;
 			up = false;
 			keysDown.Clear();
-			keysUp.Clear();
 			for (int i = touchList.Count - 1; i >= 0; i--)
 			{
 				Touch t = touchList[i];
-				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
+				if (t.phase == TouchPhase.Ended)
 				{
 					touchList.RemoveAt(i);
 					continue;
 				}
 				t.phase = TouchPhase.Stationary;
-				t.deltaPosition = Vector2.zero;
 				touchList[i] = t;
 			}
 			if (pendingUp)
@@ -168,7 +142,6 @@ namespace UnityEngine
 			touchList.Clear();
 			keysHeld.Clear();
 			keysDown.Clear();
-			keysUp.Clear();
 		}
 	}
 
@@ -181,25 +154,15 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		OSXWebPlayer = 3,
-		OSXDashboardPlayer = 4,
-		WindowsWebPlayer = 5,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
 	}
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch,
-		English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic,
-		Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese,
-		Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, Unknown,
+		English = 10,
+		Korean = 23,
 	}
 
 	public static class Application
@@ -216,8 +179,6 @@ namespace UnityEngine
 			OpenedURLs.Add(url);
 			Debug.Log("OpenURL: " + url);
 		}
-
-		public static void Quit() { Engine.QuitRequested = true; }
 	}
 
 	public static class SystemInfo
@@ -228,9 +189,6 @@ namespace UnityEngine
 
 	public static class iPhoneKeyboard
 	{
-		public static bool autorotateToPortrait = true;
-		public static bool autorotateToPortraitUpsideDown = true;
-		public static bool autorotateToLandscapeLeft = true;
-		public static bool autorotateToLandscapeRight = true;
+		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft, autorotateToLandscapeRight;
 	}
 }

@@ -15,9 +15,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
 	/// <summary>Base of everything the engine owns. A destroyed object compares equal to null.</summary>
 	public class Object
 	{
@@ -90,9 +87,6 @@ namespace UnityEngine
 		readonly Transform m_transform;
 
 		public string tag = "Untagged";
-		public int layer;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, true) { }
 
@@ -106,7 +100,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-		public GameObject gameObject { get { return this; } }
 
 		/// <summary>Whether this object (only this one, as in Unity 3) is active. Activating wakes it.</summary>
 		public bool active
@@ -116,7 +109,7 @@ namespace UnityEngine
 			{
 				if (m_active == value) return;
 				m_active = value;
-				if (value && m_inScene && !m_destroyed) Engine.Activated(this);
+				if (value && m_inScene && !m_destroyed) Engine.Wake(this);
 			}
 		}
 
@@ -129,7 +122,7 @@ namespace UnityEngine
 				go.m_active = state;
 			}
 			foreach (GameObject go in woken)
-				if (go.m_inScene && !go.m_destroyed) Engine.Activated(go);
+				if (go.m_inScene && !go.m_destroyed) Engine.Wake(go);
 		}
 
 		internal List<GameObject> SelfAndDescendants()
@@ -146,10 +139,8 @@ namespace UnityEngine
 		}
 
 		public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
-		public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
 		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
 		public Animation animation { get { return (Animation)GetComponent(typeof(Animation)); } }
-		public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
 		public GUIText guiText { get { return (GUIText)GetComponent(typeof(GUIText)); } }
 		public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
 
@@ -193,8 +184,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
@@ -218,10 +207,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		/// <summary>Calls the named method on every script of this object and its descendants.</summary>
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -268,39 +253,19 @@ namespace UnityEngine
 		public override string name
 		{
 			get { return m_gameObject == null ? base.name : m_gameObject.name; }
-			set { if (m_gameObject == null) base.name = value; else m_gameObject.name = value; }
-		}
-
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
 		}
 
 		public Renderer renderer { get { return m_gameObject.renderer; } }
-		public Collider collider { get { return m_gameObject.collider; } }
 		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
 		public Animation animation { get { return m_gameObject.animation; } }
-		public AudioSource audio { get { return m_gameObject.audio; } }
 		public GUIText guiText { get { return m_gameObject.guiText; } }
-		public Camera camera { get { return m_gameObject.camera; } }
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
 		public T[] GetComponents<T>() where T : Component { return m_gameObject.GetComponents<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return m_gameObject.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_gameObject.GetComponentsInChildren(type, includeInactive); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_gameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
 	}
 
 	public class Behaviour : Component
@@ -403,16 +368,6 @@ namespace UnityEngine
 
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.m_parent != null) t = t.m_parent;
-				return t;
-			}
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
@@ -458,10 +413,6 @@ namespace UnityEngine
 				else rotation = Quaternion.Euler(value);
 			}
 		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		/// <summary>Finds a child by name, or a descendant by a path such as "a/b" (inactive ones too).</summary>
 		public Transform Find(string name)
@@ -571,13 +522,6 @@ namespace UnityEngine
 				if (m.GetParameters().Length == 0) { Invoke(c, m, new object[0]); return; }
 		}
 
-		internal static bool Has(Component c, string name)
-		{
-			foreach (MethodInfo m in Find(c.GetType(), name))
-				if (m.GetParameters().Length == 0) return true;
-			return false;
-		}
-
 		static void Invoke(Component c, MethodInfo m, object[] args)
 		{
 			try
@@ -638,7 +582,6 @@ namespace UnityEngine
 			GameObject dst = new GameObject(src.name, false);
 			dst.m_active = src.m_active;
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			map[src] = dst;
 			map[src.transform] = dst.transform;
 			dst.transform.CopyLocal(src.transform);
@@ -668,7 +611,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool serialized = f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(SerializeField), false);
+					bool serialized = f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false);
 					object v = CopyValue(f.GetValue(src), serialized, map);
 					if (!ReferenceEquals(v, Skip)) f.SetValue(dst, v);
 				}

@@ -7,14 +7,10 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool useGravity = true;
-		public bool isKinematic;
-		public float mass = 1f;
 	}
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 
 		/// <summary>The Rigidbody on this object or the nearest parent.</summary>
@@ -57,26 +53,18 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
 
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
-
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		static readonly HashSet<long> touching = new HashSet<long>();
 		static readonly Dictionary<Collider, int> ids = new Dictionary<Collider, int>(new RefComparer());
@@ -84,7 +72,6 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			gravity = new Vector3(0, -9.81f, 0);
 			touching.Clear();
 			ids.Clear();
 			nextId = 0;
@@ -99,7 +86,7 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 				{
 					Collider col = c as Collider;
-					if (col != null && col.enabled && !col.m_destroyed) list.Add(col);
+					if (col != null && !col.m_destroyed) list.Add(col);
 				}
 			}
 			return list;
@@ -112,8 +99,8 @@ namespace UnityEngine
 			{
 				if (!go.m_active || go.m_destroyed) continue;
 				Rigidbody body = go.rigidbody;
-				if (body == null || body.isKinematic) continue;
-				if (body.useGravity) body.velocity += gravity * dt;
+				if (body == null) continue;
+				body.velocity += gravity * dt;
 				go.transform.position += body.velocity * dt;
 			}
 
@@ -134,8 +121,6 @@ namespace UnityEngine
 					if (bodies[i] == null && bodies[j] == null) continue;
 					if (bodies[i] != null && ReferenceEquals(bodies[i], bodies[j])) continue;
 					if (!Overlap(mins[i], maxs[i], mins[j], maxs[j])) continue;
-					bool trigger = cols[i].isTrigger || cols[j].isTrigger;
-					if (!trigger && !Dynamic(bodies[i]) && !Dynamic(bodies[j])) continue;
 					long key = Key(cols[i], cols[j]);
 					now.Add(key);
 					if (!touching.Contains(key)) entered.Add(new KeyValuePair<Collider, Collider>(cols[i], cols[j]));
@@ -153,10 +138,8 @@ namespace UnityEngine
 				}
 				else
 				{
-					Vector3 va = a.attachedRigidbody != null ? a.attachedRigidbody.velocity : Vector3.zero;
-					Vector3 vb = b.attachedRigidbody != null ? b.attachedRigidbody.velocity : Vector3.zero;
-					Send(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = vb - va });
-					Send(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = va - vb });
+					Send(a, "OnCollisionEnter", new Collision { collider = b });
+					Send(b, "OnCollisionEnter", new Collision { collider = a });
 				}
 			}
 		}
@@ -168,8 +151,6 @@ namespace UnityEngine
 		}
 
 		static bool IsGone(Collider c) { return Object.IsNull(c) || Object.IsNull(c.gameObject); }
-
-		static bool Dynamic(Rigidbody r) { return r != null && !r.isKinematic; }
 
 		static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
 		{
@@ -189,17 +170,11 @@ namespace UnityEngine
 			return id;
 		}
 
+		/// <summary>The nearest box the ray enters.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
-			return Raycast(ray, out hitInfo, float.PositiveInfinity);
-		}
-
-		/// <summary>The nearest box the ray enters within the distance.</summary>
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
 			hitInfo = new RaycastHit();
-			bool found = false;
-			float best = distance;
+			float best = float.PositiveInfinity;
 			foreach (Collider c in LiveColliders())
 			{
 				Vector3 min, max;
@@ -207,12 +182,9 @@ namespace UnityEngine
 				float t;
 				if (!Slab(ray, min, max, out t) || t > best) continue;
 				best = t;
-				found = true;
 				hitInfo.collider = c;
-				hitInfo.distance = t;
-				hitInfo.point = ray.GetPoint(t);
 			}
-			return found;
+			return hitInfo.collider != null;
 		}
 
 		static bool Slab(Ray ray, Vector3 min, Vector3 max, out float tHit)

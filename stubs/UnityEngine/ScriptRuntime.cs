@@ -25,8 +25,6 @@ namespace UnityScript.Lang
 
 		public override object this[int index] { get { return base[index]; } set { while (Count <= index) base.Add(null); base[index] = value; } }
 
-		public new void Add(object value) { base.Add(value); }
-
 		public int Push(object value)
 		{
 			base.Add(value);
@@ -104,7 +102,6 @@ namespace Boo.Lang.Runtime
 
 		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
 		public static string op_Addition(string lhs, object rhs) { return lhs + rhs; }
-		public static string op_Addition(object lhs, string rhs) { return lhs + rhs; }
 
 		public static object Coerce(object value, Type toType)
 		{

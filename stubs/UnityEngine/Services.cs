@@ -31,25 +31,18 @@ namespace UnityEngine
 
 		/// <summary>
 		/// The registered object, else a blank placeholder named after the path: a font under
-		/// "Font/", a sound under "Sound/", "Audio/", "BGM/" or "Music/", nothing for prefabs under
-		/// "Prefab/" or "Character/", else a texture.
+		/// "Font/", nothing for prefabs under "Prefab/" or "Character/", else a texture.
 		/// </summary>
 		public static Object Load(string path)
 		{
 			Object obj;
 			if (registry.TryGetValue(path, out obj)) return obj;
-			Type type;
-			string p = path.Replace('\\', '/');
-			if (p.StartsWith("Font/", StringComparison.OrdinalIgnoreCase)) type = typeof(Font);
-			else if (StartsWithAny(p, "Sound/", "Sounds/", "Audio/", "BGM/", "Music/")) type = typeof(AudioClip);
-			else if (StartsWithAny(p, "Prefab/", "Prefabs/", "Character/")) type = null;
-			else type = typeof(Texture2D);
-			if (type == null)
+			if (path.StartsWith("Prefab/") || path.StartsWith("Character/"))
 			{
 				Debug.LogWarning("Resources.Load: nothing registered at " + path);
 				return null;
 			}
-			return Placeholder(path, type);
+			return Placeholder(path, path.StartsWith("Font/") ? typeof(Font) : typeof(Texture2D));
 		}
 
 		public static Object Load(string path, Type systemTypeInstance)
@@ -59,24 +52,14 @@ namespace UnityEngine
 			return Placeholder(path, systemTypeInstance);
 		}
 
-		static bool StartsWithAny(string path, params string[] prefixes)
-		{
-			foreach (string prefix in prefixes)
-				if (path.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)) return true;
-			return false;
-		}
-
 		static Object Placeholder(string path, Type type)
 		{
 			string key = type.FullName + "|" + path;
 			Object obj;
 			if (placeholders.TryGetValue(key, out obj)) return obj;
-			if (type == typeof(Texture) || type == typeof(Texture2D)) obj = new Texture2D(32, 32);
-			else if (type == typeof(AudioClip)) obj = new AudioClip();
+			if (type == typeof(AudioClip)) obj = new AudioClip();
 			else if (type == typeof(Font)) obj = new Font();
-			else if (type == typeof(Material)) obj = new Material();
-			else if (type == typeof(AnimationClip)) obj = new AnimationClip();
-			else return null;
+			else obj = new Texture2D(32, 32);
 			obj.name = path;
 			placeholders[key] = obj;
 			return obj;
@@ -110,33 +93,29 @@ namespace UnityEngine
 			values.Clear();
 		}
 
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-
 		public static int GetInt(string key) { return GetInt(key, 0); }
 
 		public static int GetInt(string key, int defaultValue)
 		{
-			KeyValuePair<char, string> v;
-			if (values.TryGetValue(key, out v) && v.Key == 'I') return int.Parse(v.Value, CultureInfo.InvariantCulture);
-			return defaultValue;
+			string v = Get(key, 'I');
+			return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
 		}
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 
 		public static float GetFloat(string key, float defaultValue)
 		{
-			KeyValuePair<char, string> v;
-			if (values.TryGetValue(key, out v) && v.Key == 'F') return float.Parse(v.Value, CultureInfo.InvariantCulture);
-			return defaultValue;
+			string v = Get(key, 'F');
+			return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
 		}
 
 		public static string GetString(string key) { return GetString(key, ""); }
 
-		public static string GetString(string key, string defaultValue)
+		public static string GetString(string key, string defaultValue) { return Get(key, 'S') ?? defaultValue; }
+
+		/// <summary>The value kept under the key if it has that type, else null.</summary>
+		static string Get(string key, char type)
 		{
 			KeyValuePair<char, string> v;
-			if (values.TryGetValue(key, out v) && v.Key == 'S') return v.Value;
-			return defaultValue;
+			return values.TryGetValue(key, out v) && v.Key == type ? v.Value : null;
 		}
 
 		public static void SetInt(string key, int value) { Set(key, 'I', value.ToString(CultureInfo.InvariantCulture)); }
@@ -146,18 +125,6 @@ namespace UnityEngine
 		static void Set(string key, char type, string value)
 		{
 			values[key] = new KeyValuePair<char, string>(type, value);
-			Save();
-		}
-
-		public static void DeleteKey(string key)
-		{
-			values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			values.Clear();
 			Save();
 		}
 
@@ -204,16 +171,14 @@ namespace UnityEngine
 
 	/// <summary>
 	/// A web request: one to this machine (localhost, 127.x, ::1) is a real HTTP GET run in the
-	/// background; any other host completes at once with the error "host not allowed", sending nothing.
+	/// background; any other host completes at once with no bytes, sending nothing.
 	/// </summary>
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
 		readonly string m_url;
-		readonly Task task;
 		byte[] m_bytes = new byte[0];
-		string m_error;
 		volatile bool m_done;
 
 		public WWW(string url)
@@ -221,11 +186,10 @@ namespace UnityEngine
 			m_url = url;
 			if (!IsLoopback(url))
 			{
-				m_error = "host not allowed";
 				m_done = true;
 				return;
 			}
-			task = Task.Run(() => Fetch());
+			Task.Run(() => Fetch());
 		}
 
 		void Fetch()
@@ -235,13 +199,10 @@ namespace UnityEngine
 				using (HttpResponseMessage response = client.GetAsync(m_url).GetAwaiter().GetResult())
 				{
 					m_bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-					if (!response.IsSuccessStatusCode)
-						m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				m_error = e.Message;
 			}
 			m_done = true;
 		}
@@ -256,9 +217,7 @@ namespace UnityEngine
 			return IPAddress.TryParse(uri.Host.Trim('[', ']'), out address) && IPAddress.IsLoopback(address);
 		}
 
-		public string url { get { return m_url; } }
 		public bool isDone { get { return m_done; } }
-		public string error { get { return m_done ? m_error : null; } }
 		public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
 		public string text { get { return m_done ? Encoding.UTF8.GetString(m_bytes) : ""; } }
 

@@ -152,16 +152,22 @@ namespace Game.Tests
 			Assert.Equal(bought ? 3f : 1f, Player.GetPowerUp());
 		}
 
-		[Theory]
-		[InlineData(0, 0.5f, 0.5f)]        // x: linear
-		[InlineData(14, 0.5f, 0.7071f)]    // rise: sine ease-out, fast then slow
-		[InlineData(4, 0.5f, 0.125f)]      // fall: cubic ease-in, slow then fast
-		[InlineData(14, -0.2f, 0f)]        // before the start: the start value
-		[InlineData(4, 1.3f, 1f)]          // past the end: the end value
-		public void JumpTweenShapeAsTheJumpAttackUsesIt(int type, float t, float share)
+		[Fact]
+		public void JumpAttackRisesFastThenFallsFasterFromItsFullHeight()
 		{
-			// AIJumpAttack: begin 2, change 1.5 (its rise), t already divided by the phase time.
-			Assert.Equal(2f + 1.5f * share, MotionTweener.TweenMotion(type, t, 2f, 1.5f, 0.4f), 3);
+			ScriptRunner.Run(NewWarriorInShop + LeaveShop, new Settings());
+			Vector3 p = Player.GetTransform().position;
+			GameObject wolf = (GameObject)Object.Instantiate(Resources.Load("Character/Wolf2"), p + new Vector3(2, 0, 0), Quaternion.identity);
+			wolf.GetComponent<AIPursueAttack>().weight = 0;   // the jump (0.8 s, 1.5 high) is its only strategy
+			System.Collections.Generic.List<float> y = new System.Collections.Generic.List<float>();
+			for (int i = 0; i < 25; i++) { Engine.Step(); y.Add(wolf.transform.position.y - p.y); }
+			int peak = y.IndexOf(y.Max());
+			Assert.Equal(1.5f, y[peak], 2);                       // the fall starts from the full height,
+			Assert.InRange(y[peak - 1], 1.0f, 1.1f);              // which the sine rise had not reached (0.71 of it)
+			Assert.True(y[1] - y[0] > y[peak - 1] - y[peak - 2]); // the rise slows down
+			Assert.True(y[peak] - y[peak + 1] < y[peak + 9] - y[peak + 10]);   // the fall speeds up
+			Assert.Equal(0f, y[y.Count - 1], 2);
+			Assert.InRange(wolf.transform.position.x, p.x, p.x + 1);   // towards the player, 3/4 of the way in 0.6 of 0.8 s
 		}
 	}
 }

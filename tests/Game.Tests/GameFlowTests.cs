@@ -200,24 +200,15 @@ namespace Game.Tests
 			Assert.False(SaveData.IsSaveExist(0));
 		}
 
-		[Theory]
-		[InlineData(false)]
-		[InlineData(true)]
-		public void ContinueOnAnEmptySlotAsksForACharacterButASavedSlotLoadsIt(bool saved)
+		[Fact]
+		public void ContinueOnAnEmptySlotAsksForACharacter()
 		{
-			string prefs = PrefsFile(), slot1 = "tap 240 118\n";
-			ScriptRunner.Run(NewGame + slot1 + Warrior + Easy + "wait 4", new Settings { Prefs = prefs });
-			string output = ScriptRunner.Run(Continue + (saved ? slot1 : Slot0) + "wait 4\nstate", new Settings { Prefs = prefs });
-			if (saved)
-			{
-				Assert.Contains("game: SHOPPING (5) mode=StageMode", output);
-				Assert.Contains("stage: 1 difficulty=0 slot=1", output);
-			}
-			else
-			{
-				Assert.Contains("menu: SelectCharGUI", output);
-				Assert.Contains("game: MAIN_MENU (7)", output);
-			}
+			// A saved slot loads (Job08); slot 0 is empty here, slot 1 saved.
+			string prefs = PrefsFile();
+			ScriptRunner.Run(NewGame + "tap 240 118\n" + Warrior + Easy + "wait 4", new Settings { Prefs = prefs });
+			string output = ScriptRunner.Run(Continue + Slot0 + "wait 4\nstate", new Settings { Prefs = prefs });
+			Assert.Contains("menu: SelectCharGUI", output);
+			Assert.Contains("game: MAIN_MENU (7)", output);
 		}
 
 		[Theory]

@@ -70,13 +70,12 @@ namespace Game.Tests
 			Assert.Contains("money: 300 ", output);
 		}
 
-		[Theory]
-		[InlineData("tap 150 180", "\"Sword is a well-balanced melee weapon.")]
-		[InlineData("tap 330 180", "\"Damascus is the fastest melee weapon.")]
-		public void ShopTooltipTextFollowsTheClass(string character, string text)
+		[Fact]
+		public void ShopTooltipTextFollowsTheClass()
 		{
-			string output = ScriptRunner.Run("tap 240 154\ntap 80 118\n" + character + "\ntap 240 135\nwait 4\n" + GuideNo + "tap 111 147\nwait 1\nscreen", new Settings());
-			Assert.Contains(text, output);
+			// The warrior's sword is Job18's; the vampire's shop holds other products in the same place.
+			string output = ScriptRunner.Run("tap 240 154\ntap 80 118\ntap 330 180\ntap 240 135\nwait 4\n" + GuideNo + "tap 111 147\nwait 1\nscreen", new Settings());
+			Assert.Contains("\"Damascus is the fastest melee weapon.", output);
 		}
 
 		[Fact]
