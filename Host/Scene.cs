@@ -29,6 +29,7 @@ namespace Host
 			UnityEngine.Random.InitState(s.Seed);
 			NetworkGO.BillingHost = s.BillingHost;
 			PhonePlugins.Reset();
+			iOSReviewPopup.AnswerOK = string.Equals(s.ReviewAnswer, "OK", StringComparison.OrdinalIgnoreCase);
 			if (s.FbUser != null) FacebookAndroid.UserId = s.FbUser;
 			if (s.FbFriends != null) FacebookAndroid.FriendIds = new List<string>(s.FbFriends.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
 			// Statics of the previous scene in this process; a fresh scene has no player yet.
@@ -191,6 +192,7 @@ namespace Host
 			constants.lightningEffectPrefab = Prefabs.Effect("LightningEffect", 1f);
 			constants.lightningEffectOffset = new Vector3(0, 1, -0.5f);
 			constants.gemPoints = new int[] { 10, 30, 50, 100 };
+			constants.blitzmodeTimeLimit = 180;   // "Challenge Start\nTime : 3 min"
 			scripts.AddComponent<Option>();
 			scripts.AddComponent<SaveData>();
 			AudioSource sfx = scripts.AddComponent<AudioSource>();

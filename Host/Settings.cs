@@ -17,6 +17,7 @@ namespace Host
 		public string BillingHost = "127.0.0.1";
 		public string FbUser;
 		public string FbFriends;
+		public string ReviewAnswer = "Later";    // the button pressed on the iPhone review prompt: OK | Later
 
 		/// <summary>Copies --name=value arguments into the GAME_NAME environment.</summary>
 		public static void ApplyArgs(string[] args)
@@ -43,6 +44,7 @@ namespace Host
 			s.BillingHost = Env("BILLING_HOST", s.BillingHost);
 			s.FbUser = Env("FB_USER", null);
 			s.FbFriends = Env("FB_FRIENDS", null);
+			s.ReviewAnswer = Env("REVIEW_ANSWER", s.ReviewAnswer);
 			return s;
 		}
 

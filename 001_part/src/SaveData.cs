@@ -74,6 +74,8 @@ public class SaveData : MonoBehaviour {
 		for( var index = 0; index <= 10; index++ )
 		{
 			int level = PlayerPrefsX.GetInt(txtHeader+index, 0);
+			if (!Shop.instance.GetShopItemPrefabOf(index, level))
+				continue;
 			if (index<=8)
 				playerChar.TakeWeapon(Shop.instance.GetWeaponPrefabOfTypeLevel(index, level), index);
 			else if (index==9)
@@ -159,7 +161,7 @@ public class SaveData : MonoBehaviour {
 			int level = PlayerPrefsX.GetInt(txtHeader+index, 0);
 
 			GameObject item = Shop.instance.GetShopItemPrefabOf(index, level);
-			// Unlike LoadCommonData, an equip level with no matching shop prefab is skipped
+			// As in LoadCommonData, an equip level with no matching shop prefab is skipped
 			// instead of being handed to the player.
 			if (item)
 			{

@@ -1,7 +1,7 @@
 // Stand-in for the iPhone review-prompt plug-in (iOSReviewPopup), called by LoadingGUI. The prompt is
 // answered on a later frame by a ReviewPopupOK or ReviewPopupCancel message (as iOSMessageHandler
-// expects) to the object named ReceiverName; which button the player presses is AnswerOK (a test or
-// the Host sets it; the default is the cancel button, "Later").
+// expects) to the object named ReceiverName; which button the player presses is AnswerOK (the Host
+// sets it from its review-answer setting; the default is the cancel button, "Later").
 using UnityEngine;
 
 public class iOSReviewPopup

@@ -1,6 +1,6 @@
 // Stand-in for the Tapjoy offers plug-in for Android (TapjoyAndroid), called by GameManager (init) and
-// the main menu / premium shop (showOffers). It counts the offer wall's openings; showing the wall is
-// the device's business, so the game just goes on.
+// the main menu / premium shop (showOffers). It counts the offer wall's openings; the wall covers the
+// game, which pauses, and the player comes back on the next frame.
 using UnityEngine;
 
 public class TapjoyAndroid
@@ -16,5 +16,6 @@ public class TapjoyAndroid
 	{
 		OffersShown++;
 		Debug.Log("Tapjoy: offer wall shown (" + OffersShown + ")");
+		Engine.PauseUntilNextFrame();
 	}
 }

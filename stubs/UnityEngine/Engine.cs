@@ -25,6 +25,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static double gameTime, fixedTime;
+		static bool resumeOnNextFrame;
 
 		/// <summary>Every live object of the scene, in creation order.</summary>
 		public static IEnumerable<GameObject> AllObjects
@@ -48,6 +49,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			Drawn.Clear();
 			gameTime = fixedTime = 0;
+			resumeOnNextFrame = false;
 			Time.Reset();
 			Input.Reset();
 			Resources.Clear();
@@ -68,6 +70,21 @@ namespace UnityEngine
 				Objects.Remove(g);
 			}
 			return go;
+		}
+
+		/// <summary>
+		/// The app goes to the background (another app covers it): OnApplicationPause(true) to the
+		/// scripts of the active objects now, OnApplicationPause(false) when the next frame begins.
+		/// </summary>
+		public static void PauseUntilNextFrame()
+		{
+			SendAll("OnApplicationPause", true);
+			resumeOnNextFrame = true;
+		}
+
+		static void SendAll(string message, object value)
+		{
+			foreach (GameObject go in AllObjects) Messages.Send(go, message, value);
 		}
 
 		/// <summary>Reports a sprite drawn this frame (for sprite stand-ins; call during the frame).</summary>
@@ -162,6 +179,11 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.realtimeSinceStartup += FrameTime;
 			AwakeNew();
+			if (resumeOnNextFrame)
+			{
+				resumeOnNextFrame = false;
+				SendAll("OnApplicationPause", false);
+			}
 
 			float scaled = FrameTime * Time.timeScale;
 			double target = gameTime + scaled;

@@ -186,6 +186,7 @@ namespace UnityEngine
 			m_url = url;
 			if (!IsLoopback(url))
 			{
+				Debug.Log("WWW: " + url + " failed: not this machine");
 				m_done = true;
 				return;
 			}

@@ -151,6 +151,24 @@ namespace Game.Tests
 		// ---- rules the jobs rest on ----
 
 		[Fact]
+		public void BlitzFromASavedSlotKeepsTheSavedClassAndOwnedWeaponsWithOneLifeOnTheThreeMinuteClock()
+		{
+			string prefs = PrefsFile();
+			ScriptRunner.Run(NewGame + Slot0 + Vampire + Easy + "wait 4\n" + No, new Settings { Prefs = prefs });
+			PlayerChar.instance.TakeWeapon(Shop.instance.GetShopItemPrefabOf(3, 2), 3);
+			SaveData.Save(0);   // levels 0 of the other weapons, the shield and the armor: not owned
+
+			string blitz = ScriptRunner.Run(Blitz + Slot0 + "wait 4\nstate\nscreen", new Settings { Prefs = prefs });
+			Assert.Contains("game: GAMEPLAY (0) mode=BlitzMode", blitz);
+			Assert.Contains("stage: 1 ", blitz);
+			Assert.Contains(" life: 1", blitz);
+			Assert.Contains("player: class=1 ", blitz);
+			Assert.Equal(2, PlayerChar.instance.GetProductLevelOfType(3));
+			Assert.Equal(0, PlayerChar.instance.GetProductLevelOfType(Constants.PTYPE_SHIELD));
+			Assert.Contains("\"2:5", blitz);   // counting down from 3:00
+		}
+
+		[Fact]
 		public void StateFlowFromMenuThroughShopStageDeathRebirthAndExit()
 		{
 			List<int> seen = new List<int>();

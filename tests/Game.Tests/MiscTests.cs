@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -21,11 +23,17 @@ namespace Game.Tests
 		{
 			if (prompt == "free CP")
 			{
-				// The offer wall opens; back in the game the award check goes to a host that is not this machine: no CP.
-				ScriptRunner.Run("tap 87 222", new Settings());
+				// The offer wall pauses the game; back in it the analytics session restarts and the award check
+				// goes to a host that is not this machine: no CP.
+				ScriptRunner.Run("wait 0.1", new Settings());
+				StringWriter log = new StringWriter();
+				TextWriter console = Console.Out;
+				Console.SetOut(log);
+				try { ScriptRunner.Run("tap 87 222\nwait 1"); }
+				finally { Console.SetOut(console); }
 				Assert.Equal(1, TapjoyAndroid.OffersShown);
-				GameObject.Find("OverlayDisplay").SendMessage("OnApplicationPause", false);
-				ScriptRunner.Run("wait 1");
+				Assert.Equal(new[] { "session start", "session end", "session start" }, FlurryAndroid.Events.Where(e => e.StartsWith("session")).ToArray());
+				Assert.Matches("award_currency4gv\\.php\\?snuid=\\S+ failed", log.ToString());
 				Assert.Equal(0, SaveData.GetCPoint());
 			}
 			else if (prompt == "KT review")
@@ -42,14 +50,16 @@ namespace Game.Tests
 				// Continuing a saved game on an iPhone asks for a review; OK gives 2000 CP and the game goes on.
 				string prefs = TestUtil.Prefs();
 				ScriptRunner.Run(NewGameToShop, new Settings { Prefs = prefs });
-				Scene.Load(new Settings { Prefs = prefs, Platform = "IPhonePlayer" });
-				iOSReviewPopup.AnswerOK = true;
-				string output = ScriptRunner.Run(ContinueSlot1 + "state");
+				Settings iPhone = new Settings { Prefs = prefs, Platform = "IPhonePlayer", ReviewAnswer = "OK" };
+				string output = ScriptRunner.Run(ContinueSlot1 + "state", iPhone);
 				Assert.Equal(1, iOSReviewPopup.ShownCount);
 				Assert.Contains("Receive 2,000 CPs", iOSReviewPopup.LastMessage);
 				Assert.Contains("cp: 2000 ", output);
 				Assert.Contains("menu: InGameGUI", output);
-				Assert.Equal(5, PlayerPrefs.GetInt("ReviewShowed"));
+				Assert.Contains("viewContentsUserReviews", Application.OpenedURLs.Single());
+				output = ScriptRunner.Run(ContinueSlot1 + "state", iPhone);   // the next start: no prompt, no more CP
+				Assert.Equal(0, iOSReviewPopup.ShownCount);
+				Assert.Contains("cp: 2000 ", output);
 			}
 		}
 
