@@ -85,16 +85,16 @@ public class AIJumpAttack : AITimedStrategy
 
 		if (state == State.RISING)
 		{
-			// Alpha is scaled by half of jumpDuration, so 0.5 here is a quarter of the jump;
-			// rising therefore lasts jumpDuration * 0.25.
+			// Alpha is scaled by half of jumpDuration, so rising lasts the first half of the jump
+			// and falling the second, landing as the horizontal travel ends.
 			alpha = (Time.time - stateStartTime) / (jumpDuration * 0.5f);
 			pos.y = MotionTweener.TweenMotion(
 				14,
 				alpha, startPos.y, jumpRiseDist, jumpDuration * 0.5f
 			);
-			// Falling begins at this point and always starts from startPos.y plus jumpRiseDist, so
-			// the height can jump between phases.
-			if (alpha >= 0.5f)
+			// Falling begins at this point, from startPos.y plus jumpRiseDist, the height the
+			// rise has reached.
+			if (alpha >= 1)
 			{
 				state = State.FALLING;
 				stateStartTime = Time.time;

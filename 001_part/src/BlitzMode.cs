@@ -353,8 +353,9 @@ public class BlitzMode : GameMode
 	public override void Update() {
 		GameManager instance = GameManager.instance;
 		float timeLeft;
-		// The clock text and time-out check run at most once per second, not every frame.
-		if (_curState == State.GAMEPLAYING && !(UnityEngine.Time.time - _lastTimeCheckTime < 1f)) {
+		// The clock text and time-out check run at most once per second, not every frame, and
+		// only once OnStageStarted has set the deadline.
+		if (_curState == State.GAMEPLAYING && _timeLimit != float.MaxValue && !(UnityEngine.Time.time - _lastTimeCheckTime < 1f)) {
 			timeLeft = _timeLimit - UnityEngine.Time.time;
 			UpdateTimeText(timeLeft);
 			if (!(timeLeft > 0)) {

@@ -85,5 +85,7 @@ public class Bomb : Projectile //extends Projectile
 		GameCamera.instance.StartShake(camShakeDist, 0.7f);
 		
 		Destroy(gameObject);
+		// The destroy waits for the frame's end; no later physics step of this frame explodes again.
+		enabled = false;
 	}
 }

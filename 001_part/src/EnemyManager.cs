@@ -258,6 +258,7 @@ public class EnemyManager : MonoBehaviour
 		// Pending spawn scenes count toward the cap, so an animation in progress reserves a slot.
 		if(enemySpawned<enemyToSpawn && enemyArray.length+spawnSceneArray.length<maxEnemyInGameWorld){
 			EnemyChar enemyChar1 = SelectSpawnChar();
+			if(enemyChar1 == null)return;
 			
 			if(enemyChar1.spawnScene != null){
 				float posX  = GetSpawnPosX(enemyChar1, true);

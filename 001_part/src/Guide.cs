@@ -15,15 +15,15 @@ public class Guide : ToolTip
     
     public Guide(TextBox textBox)
     {
-        // One flag per item type 0 to 5, so each item is explained only once.
-        itemGuideExplained = new bool[6];
+        // One flag per item type 0 to 6, so each item is explained only once.
+        itemGuideExplained = new bool[7];
         textList = new string[16];
         Init(textBox);
         InitTexts();
         
         // Init runs before InitTexts here, the reverse of GameToolTip; Init must not need textList
         // filled.
-        for(int i = 0; i < 6; i++) itemGuideExplained[i] = false;
+        for(int i = 0; i < 7; i++) itemGuideExplained[i] = false;
     }
     
     public virtual void InitTexts()
@@ -108,9 +108,9 @@ public class Guide : ToolTip
     public override void OnGotItem(Item item)
     {
         int itemType = item.GetItemType();
-        // Types outside 0 to 5 or already explained are skipped. Type 0 shows nothing but is still
+        // Types outside 0 to 6 or already explained are skipped. Type 0 shows nothing but is still
         // marked as explained.
-        if(itemType < 0 || itemType >= 6 || itemGuideExplained[itemType]) return;
+        if(itemType < 0 || itemType >= 7 || itemGuideExplained[itemType]) return;
         
         if(itemType == 1)  StartTextBox(6);
         else if(itemType == 2)  StartTextBox(7);

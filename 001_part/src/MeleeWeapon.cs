@@ -28,10 +28,11 @@ public class MeleeWeapon : Weapon
 					enemyObj.PlayAudioClip( Constants.AUDIO_BODY, hitSound );					
 					
 					// 데미지 주기
-					bHit = enemyObj.Damage( damage, attacker, blowPower, damageStateTime );
+					bool bDamaged = enemyObj.Damage( damage, attacker, blowPower, damageStateTime );
 					// Damage returned false, so the hit sound just started is stopped.
-					if ( !bHit )
+					if ( !bDamaged )
 						enemyObj.StopAudio( Constants.AUDIO_BODY );
+					else bHit = true;
 					
 					if ( lastAttackIsCritical ) {
 						float critPosX = enemyObj.GetTransform().position.x;
@@ -51,8 +52,7 @@ public class MeleeWeapon : Weapon
 		}
 		
 
-		// bHit reflects only the last enemy checked, so a miss on a later enemy can cancel the hit
-		// stop from an earlier one.
+		// bHit holds when any enemy checked took damage.
 		if ( bHit || hitStopAlways ) {
 			if ( hitStopAlways && camShakeDist != 0 )
 				GameCamera.instance.StartShake( camShakeDist, 0.7f );

@@ -174,12 +174,16 @@ public class OVS_PremiumShop : OverlayState
 			else
 			{
 				// Hit rects are walked in the same column-major order as On_GUI draws them,
-				// starting from the scrolled first slot.
+				// starting from the scrolled first slot and skipping the items it hides.
 				UnityEngine.Rect testRect = this.premiumItem1stRect;
 				testRect.x += this.offsetX;
+				int gameModeID = GameManager.instance.GetGameMode().GetGameModeID();
 				//Premium Key
 				for(int i=0; i<premiumItemMgr.GetPremiumItemCount(); ++i)
 				{
+					if( premiumItemMgr.GetPremiumItem(i).GetGameModeID() != 2 &&
+					    premiumItemMgr.GetPremiumItem(i).GetGameModeID() != gameModeID )
+						continue;
 					if( testRect.Contains(tapPoint) )
 					{
 						PremiumItem premiumItem
@@ -228,8 +232,8 @@ public class OVS_PremiumShop : OverlayState
 			PremiumItem pItem = (PremiumItem)_TItemArray[pItemIndex];
 
 			// Items for game mode 2 are shown in every mode; others only in their own mode.
-			// Skipped items also skip the slot advance below, so the layout closes up here, while
-			// Update always advances a slot for every index.
+			// Skipped items also skip the slot advance below, so the layout closes up, as in
+			// Update's hit test.
 			if( pItem.GetGameModeID() != 2 &&
 			    pItem.GetGameModeID() != gameModeID )
 			{

@@ -176,19 +176,19 @@ public class OVS_PurchaseItem : OverlayState
 		  	  this.selectedItem.GetDescription(),
 		  	  _overlayDisplay.GetLabelGUIStyle(1)
 			);
+
+			//price
+			UnityEngine.Rect selItemPriceRect = new UnityEngine.Rect(
+				iconRect.x+iconRect.width*0.7f,
+			    itemDescRect.y+iconRect.height*0.5f,
+			    itemDescRect.width-iconRect.width,
+			    itemDescRect.height
+			  );
+			UnityEngine.GUI.Label(selItemPriceRect,
+			  string.Empty+this.selectedItem.GetPrice()+" CP",
+			   _overlayDisplay.GetLabelGUIStyle(3)
+			);
 		}
-		
-		//price
-		UnityEngine.Rect selItemPriceRect = new UnityEngine.Rect(
-			iconRect.x+iconRect.width*0.7f,
-		    itemDescRect.y+iconRect.height*0.5f,
-		    itemDescRect.width-iconRect.width,
-		    itemDescRect.height
-		  );
-		UnityEngine.GUI.Label(selItemPriceRect,
-		  string.Empty+this.selectedItem.GetPrice()+" CP",
-		   _overlayDisplay.GetLabelGUIStyle(3)
-		);
 
 		
 		//Ok Cancel Button

@@ -162,6 +162,8 @@ public class PlayerChar : Character
 		
 		// Init Loadout
 		weaponSlot[0] = FindNextWeapon(meleeWeaponCount-1, throwWeaponCount, meleeWeaponCount, totalWeaponCount-1);
+		// With no thrown weapon the search hands back its melee base index; the slot stays empty.
+		if (weaponSlot[0] < meleeWeaponCount) weaponSlot[0] = -1;
 		// Slot 1 gets the first owned melee weapon, searching types 0 to 4; with none, it stays at
 		// -1.
 		weaponSlot[1] = FindNextWeapon(-1, meleeWeaponCount, 0, meleeWeaponCount-1);
@@ -233,7 +235,7 @@ public class PlayerChar : Character
 		weapon.SetPrefabOfSelf (prefabToTake);
 		
 		// A weapon of the same type replaces the old one in place. If it is equipped, it is
-		// re-attached on the right bone before the old object is destroyed.
+		// re-attached on the right bone before the old object is destroyed; if not, it is hidden.
 		if (weaponObjs[typeID] != null) {
 			GameObject oldObj = (GameObject) weaponObjs[typeID];
 			Weapon oldWeapon = (Weapon) oldObj.GetComponent(typeof(Weapon));
@@ -247,7 +249,7 @@ public class PlayerChar : Character
 				
 				if (curWeaponIndex < meleeWeaponCount) curWeapon.AttachToChar (this, weaponBone);
 				else curWeapon.AttachToChar (this, throwWeaponBone);
-			}
+			} else obj.SetActiveRecursively(false);
 			
 			Destroy(oldObj);
 		} else {

@@ -231,13 +231,12 @@ public class ProductIcon : MonoBehaviour
 	void  Update (){
 		if ( touchedTime >= 0 ) {
 			
-			float ratio = (Time.time - touchedTime)/0.5f;
+			float ratio = Mathf.Min(1, (Time.time - touchedTime)/0.5f);
 			
 			// Example: 0.25 s after touch, ratio 0.5 and scale is 1.25 times the original.
 			transformObj.localScale = originalScale * (1.5f - ratio*0.5f);
 			
-			// The final frame may overshoot slightly below the original scale before the timer
-			// stops.
+			// The final frame is held at the original scale before the timer stops.
 			if ( ratio >= 1 )
 				touchedTime = -1;
 		}

@@ -64,7 +64,7 @@ public class TextureAnimation : MonoBehaviour
 				float animFrameCountToAdd = ( timeSinceLastAnimFrame / animInterval );
 				curAnimIndex += (int) animFrameCountToAdd;
 				// Keeps the leftover fraction so frame timing doesn't drift at low frame rates.
-				timeSinceLastAnimFrame -= animFrameCountToAdd * animInterval;
+				timeSinceLastAnimFrame -= (int) animFrameCountToAdd * animInterval;
 			}
 		
 			//if the curAnimIndex goes higher than the number of frames in an animation

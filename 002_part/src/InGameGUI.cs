@@ -19,6 +19,7 @@ public class InGameGUI : GUIScene {
 	private _Sprite[]		_hearts = new _Sprite[10];
 	private _Sprite			_heart1;
 	private int				_visibleHeartCount = 0;
+	private float			_HP = 0;
 
 	private AttackButtonInfo[] _attackButtons = new AttackButtonInfo[4];
 	private Inventory		_inventory = new Inventory();
@@ -50,7 +51,7 @@ public class InGameGUI : GUIScene {
 	protected Rect			rightButtonRect = new Rect (90.0f, 260.0f, 60.0f, 60.0f);
 
 	protected Rect			leftButtonSrcRect = new Rect (394.0f, 110.0f, -110.0f, 110.0f);
-	protected Rect			leftButtonDownSrcRect = new Rect (494.0f, 110.0f, -110.0f, 110.0f);
+	protected Rect			leftButtonDownSrcRect = new Rect (504.0f, 110.0f, -110.0f, 110.0f);
 	protected Rect			leftButtonRect = new Rect (10.0f, 260.0f, 60.0f, 60.0f);
 
 	protected Rect			keyIconSrcRect = new Rect (322.0f, 256.0f, 62.0f, 116.0f);
@@ -201,9 +202,11 @@ public class InGameGUI : GUIScene {
 				_spriteUI.SetHidden (_attackButtons[i].weaponIcon_Black, true);
 		}
 
+		// Only the hearts of the max HP show, and the partial heart as the last HP set it.
 		for (int i=0; i<10; ++i)
-			_spriteUI.SetHidden (_hearts[i], bHidden);
-		_spriteUI.SetHidden (_heart1, bHidden);
+			_spriteUI.SetHidden (_hearts[i], bHidden || i >= _visibleHeartCount);
+		_spriteUI.SetHidden (_heart1, true);
+		if (bShow) SetHP (_HP);
 
 		if (bHidden) {
 			_spriteUI.SetHidden (_itemEffect, true);
@@ -234,6 +237,7 @@ public class InGameGUI : GUIScene {
 	}
 
 	public void SetHP (float HP) {
+		_HP = HP;
 		float	heartNum = HP * 0.1f;
 		int	completeHeartNum = (int)heartNum;
 		for (int i=0; i<completeHeartNum; ++i) {

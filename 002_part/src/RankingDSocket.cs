@@ -160,6 +160,8 @@ public class RankingDSocket : GameSocket
 		int port = RankingProtocol.ReadInt(dataReader);
 
 		Debug.Log(string.Format("ack={0}, ip={1}, port={2}", ack.ToString(), ip, port.ToString()));
+		// A refused request names no server; the client gives up as on a disconnect.
+		if (ack != (sbyte)RankingProtocol.Ack.ACK_OK) { _mode = Mode.DISCONNECTED; return; }
 
 		// These statics are read by RankingData.Update to open the ranking server connection.
 		RankingProtocol._rankingServerIP = ip;

@@ -111,8 +111,7 @@ public class RankingItem : MonoBehaviour
 			{
 				try
 				{
-					// The response is decoded as ASCII, so non-ASCII names come out mangled.
-					string text = System.Text.Encoding.ASCII.GetString(_profileWWW.bytes);
+					string text = System.Text.Encoding.UTF8.GetString(_profileWWW.bytes);
 					JSONObject info = new JSONObject(text);
 					if (info.type == JSONObject.Type.OBJECT)
 					{

@@ -270,7 +270,8 @@ public class RankingSocket: GameSocket
 		
 		Debug.Log(string.Format("Recv_FRS_CS_CONNECT ack={0}", ack.ToString()));
 
-		_mode = Mode.CONNECTED;
+		// A refused session goes no further; the client gives up as on a disconnect.
+		_mode = ack == (sbyte)RankingProtocol.Ack.ACK_OK ? Mode.CONNECTED : Mode.DISCONNECTED;
 	}
 
 	public void Recv_FRS_CS_UPDATE_FRIEND_INFO(byte[] data)

@@ -74,14 +74,17 @@ public abstract class GameSocket
 	        _eventQ.Clear();
 		}
 		
-		foreach (AsyncEvent e in _processQ) {
-			e.Invoke();
+		// By index, so a handler that calls Close or Connect (which empty the queue) ends the loop.
+		for (int i = 0; i < _processQ.Count; i++) {
+			_processQ[i].Invoke();
 		}
 		
 	    _processQ.Clear();
 	}
 	
 	public void Connect(string address, int port) {
+		// An earlier client is closed first, so the events its close raises are dropped below.
+		if (_tcpClient != null) _tcpClient.Close();
 		lock (_cs) {
 			// Drops events left from an earlier connection so they do not fire for the new one.
 			_eventQ.Clear();
@@ -167,13 +170,15 @@ public abstract class GameSocket
 			if (ar.AsyncState is TcpClient) {
 				count = (ar.AsyncState as TcpClient).GetStream().EndRead(ar);
 			}
+			// A read of a client already closed or replaced reports nothing to the current one.
+			if (ar.AsyncState != _tcpClient) return;
 			if (count == 0) { addEvent(new AsyncEvent(_disconnectedDelegate, new object[] { null })); return; }
 			
 			_receivedLen += count;
 			asyncParse();
 			asyncReceive();
 		} catch (Exception e) {
-			addEvent(new AsyncEvent(_disconnectedDelegate, e));
+			if (ar.AsyncState == _tcpClient) addEvent(new AsyncEvent(_disconnectedDelegate, e));
 		}
 	}
 	

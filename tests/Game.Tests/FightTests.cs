@@ -91,6 +91,17 @@ namespace Game.Tests
 		// ---- rules the jobs rest on ----
 
 		[Fact]
+		public void AClassWithNoThrownWeaponLeavesSlot0EmptyAndItsButtonDoesNothing()
+		{
+			ScriptRunner.Run("wait 0.1", new Settings());
+			PlayerChar warrior = ((GameObject)Resources.Load("Character/Class_Warrior")).GetComponent<PlayerChar>();
+			warrior.weaponPrefabs = new[] { warrior.weaponPrefabs[0] };   // the sword alone
+			string attacked = ScriptRunner.Run(NewWarriorInShop + LeaveShop + "hold 445 270 1\nstate");
+			Assert.Equal(-1, Player.GetWeaponSlot(0));
+			Assert.Contains(" weapon=0", attacked);
+		}
+
+		[Fact]
 		public void ABuffOfATypeReplacesTheOneHeldInsteadOfStacking()
 		{
 			ScriptRunner.Run(NewWarriorInShop, new Settings());
@@ -153,21 +164,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void JumpAttackRisesFastThenFallsFasterFromItsFullHeight()
+		public void JumpAttackRisesThenFallsEachForHalfItsTimeAndLandsOnThePlayer()
 		{
 			ScriptRunner.Run(NewWarriorInShop + LeaveShop, new Settings());
 			Vector3 p = Player.GetTransform().position;
 			GameObject wolf = (GameObject)Object.Instantiate(Resources.Load("Character/Wolf2"), p + new Vector3(2, 0, 0), Quaternion.identity);
 			wolf.GetComponent<AIPursueAttack>().weight = 0;   // the jump (0.8 s, 1.5 high) is its only strategy
 			System.Collections.Generic.List<float> y = new System.Collections.Generic.List<float>();
-			for (int i = 0; i < 25; i++) { Engine.Step(); y.Add(wolf.transform.position.y - p.y); }
-			int peak = y.IndexOf(y.Max());
-			Assert.Equal(1.5f, y[peak], 2);                       // the fall starts from the full height,
-			Assert.InRange(y[peak - 1], 1.0f, 1.1f);              // which the sine rise had not reached (0.71 of it)
+			for (int i = 0; i < 30; i++) { Engine.Step(); y.Add(wolf.transform.position.y - p.y); }
+			int peak = y.IndexOf(y.Max()), landed = y.FindIndex(peak, h => h == 0);
+			Assert.Equal(1.5f, y[peak], 2);                       // the rise reaches the full height,
+			Assert.InRange(y[peak - 1], 1.45f, 1.5f);             // without a jump into the fall
 			Assert.True(y[1] - y[0] > y[peak - 1] - y[peak - 2]); // the rise slows down
 			Assert.True(y[peak] - y[peak + 1] < y[peak + 9] - y[peak + 10]);   // the fall speeds up
-			Assert.Equal(0f, y[y.Count - 1], 2);
-			Assert.InRange(wolf.transform.position.x, p.x, p.x + 1);   // towards the player, 3/4 of the way in 0.6 of 0.8 s
+			Assert.InRange(landed - peak, 11, 13);                // 0.4 s each way at 30 frames a second
+			Assert.Equal(p.x, wolf.transform.position.x, 2);      // the landing, and its hit box, on the player's x
 		}
 	}
 }

@@ -72,6 +72,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnUpgradeOfAnOwnedWeaponNotInHandStaysHiddenInItsSlot()
+		{
+			ScriptRunner.Run(NewWarriorInShop, new Settings());
+			PlayerChar.instance.TakeWeapon(Shop.instance.GetShopItemPrefabOf(7, 2), 7);   // the dagger of slot 0; the sword is in hand
+			Assert.Equal(2, PlayerChar.instance.GetProductLevelOfType(7));
+			Assert.Equal(7, PlayerChar.instance.GetWeaponSlot(0));
+			Assert.Equal(0, PlayerChar.instance.GetCurWeaponIndex());
+			Assert.DoesNotContain(Engine.AllObjects, o => o.active && o.GetComponent<Weapon>() != null && o.GetComponent<Weapon>().productType == 7);
+		}
+
+		[Fact]
 		public void Job07_DeathShowsRebirthMenuAfterSixSecondsAndPenaltyRebirthReloadsTheSave()
 		{
 			ScriptRunner.Run(NewWarriorInShop + LeaveShop, new Settings());

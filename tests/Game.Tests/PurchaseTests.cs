@@ -42,6 +42,16 @@ namespace Game.Tests
 			Assert.True(SaveData.GetPremiumItem(0, SaveData.PREMIUM_GOLDPOUCH));
 		}
 
+		[Fact]
+		public void ItemsTheBlitzShopHidesCannotBeTappedWhereTheyWouldStand()
+		{
+			// Every premium item belongs to the stage game, so the blitz shop draws none.
+			string output = ScriptRunner.Run(Play.Blitz + Play.Slot0 + Play.Warrior + "wait 4\ntap 345 32\nwait 0.5\ntap 345 220\nwait 0.5\nscreen\nstate",
+				new Settings { Prefs = TestUtil.Prefs("CPoint", 30000) });
+			Assert.DoesNotContain("Do you want to buy?", output);
+			Assert.Contains("overlay: OVS_PremiumShop shown", output);
+		}
+
 		[Theory]
 		[InlineData("APP_STORE", "English", "tap 120 50", null, "CH_3000CP")]
 		[InlineData("AND_MARKET", "English", "tap 120 50", "Purchase is cancelled.", "chf2p_cp_3000")]

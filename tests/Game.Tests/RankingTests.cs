@@ -106,6 +106,28 @@ namespace Game.Tests
 			finally { dispatch.Dispose(); ranking.Stop(); }
 		}
 
+		/// <summary>A ranking socket whose connect handler gives up at once.</summary>
+		class ClosingOnConnect : RankingSocket
+		{
+			public ClosingOnConnect() : base(string.Empty) { }
+			protected override void onConnected(Exception e) { Close(); }
+		}
+
+		[Fact]
+		public void AHandlerMayCloseTheSocketWhileUpdateRunsItsEvents()
+		{
+			using (ScriptedServer server = new ScriptedServer(0))
+			{
+				ClosingOnConnect closing = new ClosingOnConnect();
+				closing.Connect("127.0.0.1", server.Port);
+				for (int i = 0; i < 100 && !closing.Connected; i++) System.Threading.Thread.Sleep(20);
+				System.Threading.Thread.Sleep(100);   // the connect callback queues its event just after
+				Assert.True(closing.Connected);
+				closing.Update();
+				Assert.False(closing.Connected);
+			}
+		}
+
 		[Fact]
 		public void NoDispatchServerKeepsLoadingUntilBack()
 		{
